@@ -34,9 +34,9 @@ public class BuyPopup : BasePanel
 
     private static BuyPopup openThis(bool isCount = true)
     {
-        // Count-based purchases open the quantity panel, and single purchases open the BuyChar
-        // panel.
-        BasePanel newPanel = SingletonObject<UIManager>.Instance.OpenPanel(isCount ? UIKey.BuyItemPanel : UIKey.BuyChar);
+        // Count-based purchases open the quantity panel, and single purchases open the
+        // BuyPopUpPanelNotCount panel.
+        BasePanel newPanel = SingletonObject<UIManager>.Instance.OpenPanel(isCount ? UIKey.CommonUIKey_BuyPopUpPanel : UIKey.LobbyUIKey_BuyPopUpPanelNotCount);
 
         if(newPanel == null)
             return null;
@@ -44,7 +44,7 @@ public class BuyPopup : BasePanel
         return newPanel as BuyPopup;
     }
 
-    public static void OpenPopup(ItemInfo info, Action<bool, int> action)
+    public static void OpenPopup(ItemInfo info, Action<bool, int> action = null)
     {
         BuyPopup panel = openThis();
 

@@ -79,7 +79,7 @@ public class BuyPopupOnlyOneType : BasePanel
         m_ItemSprite.MakePixelPerfect();
 
         // A zero amount shows the optional name instead, which is null for the item overload.
-        m_AmountLabel.text = amount > 0 ? amount.castCashRest() : name;
+        m_AmountLabel.text = amount > 0 ? Utility.castCashRest(amount) : name;
 
         action = _action;
     }

@@ -11,6 +11,11 @@ public enum CharacterAction {
     RightMoveAttackAction,
     LeftRollAction,
     RightRollAction,
+    // The boss's side dashes are its rolls.
+    DashBasic_A_LeftAction = LeftRollAction,
+    DashBasic_A_RightAction = RightRollAction,
+    DashBasic_B_LeftAction = LeftRollAction,
+    DashBasic_B_RightAction = RightRollAction,
 	FireAction,
 	BoardAction,
     BoardDamageAction,

@@ -124,7 +124,7 @@ public class EnemyBasePattern : BaseMonoBehaviour
         SingletonObject<EnemyManager>.Instance.Push(transform.parent.gameObject);
     }
 
-    protected void SetDirection(EnemyBasePattern.DirectionType type, bool isVehicle)
+    protected void SetDirection(EnemyBasePattern.DirectionType type, bool isVehicle = true)
     {
         EulerAngles = Vector3.up * ((int)type * 90);
         if(isVehicle)

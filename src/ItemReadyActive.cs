@@ -121,28 +121,3 @@ public class ItemReadyActive : ItemBase
 		this.equipImage.gameObject.SetActive(PlayerInfoManager.Instance.isEquipActiveItem(m_info.idx));
 	}
 }
-
-public class ItemReadyActiveUpdateCommand : Command
-{
-	ItemReadyActive m_panel;
-	
-	public ItemReadyActiveUpdateCommand(ItemReadyActive panel)
-	{
-		m_panel = panel;
-	}
-	
-	/// <summary>
-	/// Returns false when the panel is gone, and leaves the UpdateBuy entry registered in that
-	/// case.
-	/// </summary>
-	public override bool Execute ()
-	{
-		if(m_panel == null)
-			return false;
-		
-		m_panel.UpdateInfo();
-		Singleton<StringCommandManager>.Instance.Remove(CommandKey.UpdateBuy);
-		
-		return true;
-	}
-}

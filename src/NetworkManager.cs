@@ -37,7 +37,7 @@ public class NetworkManager : SingletonObject<NetworkManager>
 		m_beforeUrl = strUrl;
 		m_beforeAction = endAction;
 		m_isBeforeFailPopUP = isBaseFailPopUP;
-		StartCoroutine(SendNetworkMessage(string.Format(m_strNetworkAddress, strUrl), endAction, isBaseFailPopUP));
+		StartCoroutine(SendNetworkMessage(string.Format(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? m_strNetworkAddress, strUrl), endAction, isBaseFailPopUP));
 	}
 
 	#endregion

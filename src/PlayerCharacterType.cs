@@ -6,6 +6,7 @@ public enum PlayerCharacterType {
     Sophia          = 302,
     Alexander       = 303,
     MAX             = 304,
+    BarClear        = MAX,
 
     /// <summary>
     /// Alias of Lukas, the first selectable character.

@@ -9,4 +9,10 @@ public enum ShopType {
     Coin,
     Bullet,
     Lupy,
+
+    // One-time pack (Payment.ShopType), and the actionType values of buyStorePage.
+    Diamond = 2,
+    Item = 3002,
+    Weapon = 3003,
+    Character = 3004,
 }

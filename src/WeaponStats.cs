@@ -95,7 +95,7 @@ public class PlayerWeaponStats : WeaponStats
 	/// Stat at a level grows linearly: 0 gives attack, 1 gives CSSpeed, any other index gives
 	/// range. Example: attack 10, LvUPAttack 2, lv 3 gives 16.
 	/// </summary>
-	public float GetLvByIdx(int idx, int lv)
+	public float GetLvByIdx(int idx, int lv = 0)
 	{
 		switch(idx)
 		{

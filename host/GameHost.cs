@@ -1,0 +1,192 @@
+// Stands in for the Unity player: registers the scenes' root prefabs, loads the first scene, runs
+// frames, passes typed input (click, press, type, key, set) to the UI and prints the screen as text.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+	#region Scenes
+
+	public const string FirstScene = "Title";
+
+	/// <summary>
+	/// Each scene the code loads, with the Resources paths of its root prefabs.
+	/// </summary>
+	public static void RegisterScenes()
+	{
+		Application.RegisterScene(FirstScene, "Scene/Title/UIRoot");
+	}
+
+	/// <summary>
+	/// Points the game at the server stand-in on this machine when no setting says otherwise,
+	/// then loads the first scene and lets it start.
+	/// </summary>
+	public static void Start()
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:8085/{0}");
+		}
+		EngineLoop.Reset();
+		RegisterScenes();
+		Application.LoadLevel(FirstScene);
+		EngineLoop.Frame();
+	}
+
+	#endregion
+
+	#region Commands
+
+	/// <summary>
+	/// Runs one command line; every command but wait and screen runs one frame after it.
+	/// Returns false on quit.
+	/// </summary>
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		string arg = words.Length > 1 ? words[1] : string.Empty;
+		switch (words[0])
+		{
+			case "quit":
+				return false;
+			case "screen":
+				output.Write(Screen());
+				return true;
+			case "wait":
+				EngineLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				return true;
+			case "key":
+				EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				break;
+			case "click":
+				Find(arg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "press":
+			case "release":
+				Find(arg).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "type":
+				int space = arg.IndexOf(' ');
+				string name = space < 0 ? arg : arg.Substring(0, space);
+				Find(name).GetComponent<UIInput>().value = space < 0 ? string.Empty : arg.Substring(space + 1);
+				break;
+			case "set":
+				string[] nameValue = arg.Split(' ');
+				float value = float.Parse(nameValue[1], System.Globalization.CultureInfo.InvariantCulture);
+				GameObject target = Find(nameValue[0]);
+				if (target.GetComponent<UIScrollBar>() != null)
+				{
+					target.GetComponent<UIScrollBar>().value = value;
+				}
+				else
+				{
+					target.GetComponent<UISlider>().value = value;
+				}
+				break;
+			default:
+				throw new ArgumentException("unknown command: " + words[0]);
+		}
+		EngineLoop.Frame();
+		return true;
+	}
+
+	/// <summary>
+	/// The active object with that name, or whose path from a root ends with it.
+	/// </summary>
+	public static GameObject Find(string nameOrPath)
+	{
+		foreach (GameObject root in EngineLoop.RootObjects)
+		{
+			GameObject found = Find(root.transform, root.name, nameOrPath);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		throw new ArgumentException("no active object " + nameOrPath);
+	}
+
+	private static GameObject Find(Transform node, string path, string nameOrPath)
+	{
+		if (!node.gameObject.activeInHierarchy)
+		{
+			return null;
+		}
+		if (node.name == nameOrPath || path.EndsWith("/" + nameOrPath))
+		{
+			return node.gameObject;
+		}
+		for (int i = 0; i < node.childCount; ++i)
+		{
+			Transform child = node.GetChild(i);
+			GameObject found = Find(child, path + "/" + child.name, nameOrPath);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	#endregion
+
+	#region Screen
+
+	/// <summary>
+	/// Every active panel (an active child of a root object, such as the UI root's panels) with its
+	/// labels' text and its buttons.
+	/// </summary>
+	public static string Screen()
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (GameObject root in EngineLoop.RootObjects)
+		{
+			for (int i = 0; root.activeSelf && i < root.transform.childCount; ++i)
+			{
+				Transform panel = root.transform.GetChild(i);
+				StringBuilder content = new StringBuilder();
+				if (panel.gameObject.activeSelf)
+				{
+					Describe(panel, string.Empty, content);
+				}
+				if (content.Length > 0)
+				{
+					text.AppendLine("[" + panel.name + "]").Append(content);
+				}
+			}
+		}
+		return text.ToString();
+	}
+
+	private static void Describe(Transform node, string path, StringBuilder text)
+	{
+		for (int i = 0; i < node.childCount; ++i)
+		{
+			Transform child = node.GetChild(i);
+			if (!child.gameObject.activeSelf)
+			{
+				continue;
+			}
+			string childPath = path + child.name;
+			UILabel label = child.GetComponent<UILabel>();
+			if (label != null && !string.IsNullOrEmpty(label.text))
+			{
+				text.AppendLine("  " + childPath + ": " + label.text.Replace("\n", " "));
+			}
+			if (child.GetComponent<UIButton>() != null || child.GetComponent<UIEventListener>() != null)
+			{
+				text.AppendLine("  (button) " + childPath);
+			}
+			Describe(child, childPath + "/", text);
+		}
+	}
+
+	#endregion
+}
