@@ -45,9 +45,28 @@ public class SaveStage : BaseMonoBehaviour
     #endregion
 
     #region SaveStage
+    /// <summary>
+    /// Writes the placed enemies and boxes back to the file LoadPattern reads, world x as SpawnPosX
+    /// and world z as Meter.
+    /// </summary>
     public void Save()
     {
+        List<object> spawn = new List<object>();
+        foreach (EnemySetState e in GetComponentsInChildren<EnemySetState>())
+        {
+            Vector3 pos = e.transform.position;
+            spawn.Add(new { CharacterName = e.name, SpawnPosX = pos.x, Meter = pos.z, isRight = e.IsRight, Pattern = e.EnemyPattern.ToString() });
+        }
 
+        List<object> item = new List<object>();
+        foreach (ItemBoxSetState b in GetComponentsInChildren<ItemBoxSetState>())
+        {
+            Vector3 pos = b.transform.position;
+            item.Add(new { SpawnPosX = pos.x, Meter = pos.z, HP = b.HP, DropItem = b.item });
+        }
+
+        savePath = string.Format(basePath, Application.dataPath, Stage);
+        System.IO.File.WriteAllText(savePath, System.Text.Json.JsonSerializer.Serialize(new { Len = StageLen, Spawn = spawn, item = item }));
     }
 
     public void EnemyCreate()
