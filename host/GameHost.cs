@@ -18,6 +18,7 @@ public static class GameHost
 	public static void RegisterScenes()
 	{
 		Application.RegisterScene(FirstScene, "Scene/Title/UIRoot");
+		Application.RegisterScene("UI", "Scene/UI/UIRoot");
 	}
 
 	/// <summary>
@@ -141,7 +142,8 @@ public static class GameHost
 
 	/// <summary>
 	/// Every active panel (an active child of a root object, such as the UI root's panels) with its
-	/// labels' text and its buttons.
+	/// labels' text, its sprites' names (in angle brackets), its sliders' values (in square brackets)
+	/// and its buttons.
 	/// </summary>
 	public static string Screen()
 	{
@@ -179,6 +181,16 @@ public static class GameHost
 			if (label != null && !string.IsNullOrEmpty(label.text))
 			{
 				text.AppendLine("  " + childPath + ": " + label.text.Replace("\n", " "));
+			}
+			UISprite sprite = child.GetComponent<UISprite>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+			{
+				text.AppendLine("  " + childPath + ": <" + sprite.spriteName + ">");
+			}
+			UISlider slider = child.GetComponent<UISlider>();
+			if (slider != null)
+			{
+				text.AppendLine("  " + childPath + ": [" + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
 			}
 			if (child.GetComponent<UIButton>() != null || child.GetComponent<UIEventListener>() != null)
 			{

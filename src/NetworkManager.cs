@@ -59,6 +59,8 @@ public class NetworkManager : SingletonObject<NetworkManager>
 				endAction.Invoke(retCode, node);
 			}
 		}
+		else if (isBaseFailPopUP)
+			FailPopUP();
 	}
 	#endregion
 	#region ErrorCheck

@@ -67,7 +67,7 @@ public class UILabel : UIWidget
 {
 	public enum Effect { None, Shadow, Outline, Outline8 }
 
-	string m_Text = "";
+	[SerializeField] string m_Text = "";
 
 	public string text { get { return m_Text; } set { m_Text = value; } }
 	public Effect effectStyle { get; set; }
@@ -76,9 +76,10 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	float m_FillAmount = 1f;
+	[SerializeField] string m_SpriteName;
 
 	public UIAtlas atlas { get; set; }
-	public string spriteName { get; set; }
+	public string spriteName { get { return m_SpriteName; } set { m_SpriteName = value; } }
 	public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 }
 

@@ -95,18 +95,27 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component c = AddComponentSilent(type);
+			AddRequired();
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && activeInHierarchy) mb.OnActivated();
 			return c;
 		}
 
-		/// <summary>Adds (with its [RequireComponent] ones) without running Awake/OnEnable (prefab building and cloning).</summary>
+		/// <summary>Adds the components that [RequireComponent] asks for and that are missing.</summary>
+		internal void AddRequired()
+		{
+			foreach (Component c in m_components.ToArray())
+			{
+				foreach (RequireComponent r in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+				{
+					if (GetComponent(r.m_type) == null) AddComponentSilent(r.m_type);
+				}
+			}
+		}
+
+		/// <summary>Adds without running Awake/OnEnable (prefab building and cloning).</summary>
 		internal Component AddComponentSilent(Type type)
 		{
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				if (GetComponent(r.m_type) == null) AddComponentSilent(r.m_type);
-			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);

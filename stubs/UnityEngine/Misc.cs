@@ -11,10 +11,11 @@ namespace UnityEngine
 	#region Animation
 	public class Animator : Behaviour
 	{
-		/// <summary>Stand-in only (set in prefab descriptions): state names and their lengths in seconds
-		/// (0 for a state not listed), and the number of layers.</summary>
+		/// <summary>Stand-in only (set in prefab descriptions): state names, their lengths in seconds
+		/// (0 for a state not listed) and layers (0 if not given), and the number of layers.</summary>
 		public string[] states = new string[0];
 		public float[] lengths = new float[0];
+		public int[] stateLayers = new int[0];
 		public int layers = 1;
 
 		private string[] m_current;
@@ -25,10 +26,12 @@ namespace UnityEngine
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
-		/// <summary>Without a normalized time a state already playing goes on, another starts from 0.</summary>
+		/// <summary>Without a normalized time a state already playing goes on, another starts from 0;
+		/// without a layer (-1) the state plays on its own layer.</summary>
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
-			int l = Math.Max(layer, 0);
+			int i = Array.IndexOf(states, stateName);
+			int l = layer >= 0 ? layer : i >= 0 && i < stateLayers.Length ? stateLayers[i] : 0;
 			Layers();
 			if (float.IsNegativeInfinity(normalizedTime))
 			{
@@ -171,10 +174,13 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Plays nothing: never alive.</summary>
+	/// <summary>Plays nothing: a one-shot system has ended at once, a looping one stays alive.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool IsAlive(bool withChildren) { return false; }
+		/// <summary>Set in prefab descriptions.</summary>
+		public bool loop;
+
+		public bool IsAlive(bool withChildren) { return loop; }
 	}
 	#endregion
 

@@ -58,8 +58,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Find
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectsOfType(typeof(T)).FirstOrDefault(); }
 
 		/// <summary>Active live objects (and their enabled-or-not components) of the type.</summary>
 		internal static Object[] FindObjectsOfType(Type type)
@@ -79,20 +78,14 @@ namespace UnityEngine
 		#endregion
 
 		#region Instantiate
+		/// <summary>A copy of a GameObject (or of a component's GameObject, giving the copy's component).</summary>
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject) return Clone((GameObject)original, null);
-			if (original is Component)
-			{
-				Component c = (Component)original;
-				var map = new Dictionary<object, object>();
-				Clone(c.gameObject, map);
-				return (Object)map[c];
-			}
-			Object copy = (Object)original.MemberwiseClone();
-			copy.m_id = ++s_nextId;
-			copy.name = original.name + "(Clone)";
-			return copy;
+			Component c = (Component)original;
+			var map = new Dictionary<object, object>();
+			Clone(c.gameObject, map);
+			return (Object)map[c];
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -103,8 +96,6 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return copy;
 		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		/// <summary>Deep copy of a tree: objects and components are created first, then serialized fields
 		/// are copied with references inside the tree mapped to the copy; the copy is a live root.</summary>

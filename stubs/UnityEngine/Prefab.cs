@@ -1,6 +1,7 @@
 // Stand-in for Unity's prefab assets (UnityEngine): builds an inert template GameObject tree from a
-// .prefab JSON description (format in the README), sets serialized fields by reflection, and gives
-// unset serialized Component fields the prefab's component of that type or a blank child with one.
+// .prefab JSON description (name, active, layer, tag, position/rotation/scale, components by class
+// name with their fields, children), sets serialized fields by reflection, and gives unset
+// serialized Component fields the prefab's component of that type or a blank child with one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,6 +59,7 @@ namespace UnityEngine
 					JsonElement f;
 					if (c.TryGetProperty("fields", out f)) fields.Add(new KeyValuePair<Component, JsonElement>(component, f));
 				}
+				go.AddRequired();
 			}
 			if (e.TryGetProperty("children", out v))
 			{
@@ -80,8 +82,9 @@ namespace UnityEngine
 			return s_types[name] = type;
 		}
 
-		/// <summary>Serialized Component fields the description left unset: the prefab's component of
-		/// that type (own object first), else a blank child named after the field carrying one.</summary>
+		/// <summary>Serialized Component fields the description left unset (an explicit null stays null):
+		/// the prefab's component of that type (own object first), else a blank child named after the
+		/// field carrying one.</summary>
 		private static void FillUnset(GameObject root, HashSet<(object, string)> set)
 		{
 			var queue = new Queue<Component>(All(root));
@@ -90,7 +93,7 @@ namespace UnityEngine
 				Component c = queue.Dequeue();
 				foreach (FieldInfo f in Object.SerializedFields(c.GetType()))
 				{
-					if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null || set.Contains((c, f.Name))) continue;
+					if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) != null || set.Contains((c, f.Name))) continue;
 					Component found = c.gameObject.GetComponent(f.FieldType) ?? All(root).FirstOrDefault(x => f.FieldType.IsInstanceOfType(x));
 					if (found == null)
 					{
