@@ -18,6 +18,7 @@ public static class GameHost
 	public static void RegisterScenes()
 	{
 		Application.RegisterScene(FirstScene, "Scene/Title/UIRoot");
+		Application.RegisterScene("Game", "Scene/Game/MainCamera", "Scene/Game/UIRoot");
 		Application.RegisterScene("UI", "Scene/UI/UIRoot");
 	}
 
@@ -42,8 +43,8 @@ public static class GameHost
 	#region Commands
 
 	/// <summary>
-	/// Runs one command line; every command but wait and screen runs one frame after it.
-	/// Returns false on quit.
+	/// Runs one command line; every command but wait and screen runs one frame after it (a click or
+	/// a press is handled in that frame, after Start). Returns false on quit.
 	/// </summary>
 	public static bool Execute(string line, TextWriter output)
 	{
@@ -53,6 +54,8 @@ public static class GameHost
 			return true;
 		}
 		string arg = words.Length > 1 ? words[1] : string.Empty;
+		GameObject touched;
+		Action input = null;
 		switch (words[0])
 		{
 			case "quit":
@@ -67,11 +70,13 @@ public static class GameHost
 				EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 				break;
 			case "click":
-				Find(arg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				touched = Find(arg);
+				input = () => touched.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "press":
 			case "release":
-				Find(arg).SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
+				touched = Find(arg);
+				input = () => touched.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
 				int space = arg.IndexOf(' ');
@@ -94,7 +99,7 @@ public static class GameHost
 			default:
 				throw new ArgumentException("unknown command: " + words[0]);
 		}
-		EngineLoop.Frame();
+		EngineLoop.Frame(input);
 		return true;
 	}
 

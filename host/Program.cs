@@ -12,7 +12,7 @@ public static class Program
 		{
 			try
 			{
-				if (!GameHost.Execute(line, Console.Out))
+				if (!GameHost.Execute(line, Console.Out) || UnityEngine.Application.quitRequested)
 				{
 					break;
 				}

@@ -30,7 +30,7 @@ public class PlayerInfoManager : UserInfo
 
 	private DateTime m_dtServerTime;
 	private float m_fServerTimeReceived;
-	private bool m_isCharging;
+	private NetworkManager m_chargeRunner;
 
 	/// <summary>
 	/// The bullet count; currentBulletCount is the same value.
@@ -344,15 +344,16 @@ public class PlayerInfoManager : UserInfo
 
 	#region Bullet
 	/// <summary>
-	/// Starts, once, the recharge that runs for the rest of the session on NetworkManager, which
-	/// outlives scene loads.
+	/// Starts the recharge once on NetworkManager, which outlives scene loads, so that it runs for
+	/// the rest of the session; a new NetworkManager (a restarted engine) gets it again.
 	/// </summary>
 	public void CheckAndStartBulletCharge()
 	{
-		if (m_isCharging)
+		NetworkManager network = SingletonObject<NetworkManager>.Instance;
+		if (m_chargeRunner == network)
 			return;
-		m_isCharging = true;
-		SingletonObject<NetworkManager>.Instance.StartCoroutine (BulletCharge ());
+		m_chargeRunner = network;
+		network.StartCoroutine (BulletCharge ());
 	}
 
 	/// <summary>

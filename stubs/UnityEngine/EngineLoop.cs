@@ -15,21 +15,21 @@ namespace UnityEngine
 		/// <summary>Unscaled seconds one frame lasts (1/30).</summary>
 		public static float FrameTime { get { return Time.s_step; } }
 
-		/// <summary>One frame: Start, physics, Update, coroutines and invokes, LateUpdate, destroys, a pending scene load.</summary>
-		public static void Frame()
+		/// <summary>One frame: Start, the host's touch (input, handled after Start as UICamera does in its
+		/// Update, then Start for what it showed), physics, Update, coroutines and invokes, LateUpdate,
+		/// destroys, a pending scene load.</summary>
+		public static void Frame(Action input = null)
 		{
 			InFrame = true;
 			try
 			{
 				Time.Advance();
 				Input.Advance();
-				foreach (MonoBehaviour mb in MonoBehaviour.s_live.ToArray())
+				StartNew();
+				if (input != null)
 				{
-					if (!mb.m_started && mb.m_awoken && mb.isActiveAndEnabled && !mb.m_destroyed)
-					{
-						mb.m_started = true;
-						mb.Call("Start");
-					}
+					input();
+					StartNew();
 				}
 				Physics.Step(Time.deltaTime);
 				Each(mb => mb.Call("Update"));
@@ -49,6 +49,18 @@ namespace UnityEngine
 			finally
 			{
 				InFrame = false;
+			}
+		}
+
+		private static void StartNew()
+		{
+			foreach (MonoBehaviour mb in MonoBehaviour.s_live.ToArray())
+			{
+				if (!mb.m_started && mb.m_awoken && mb.isActiveAndEnabled && !mb.m_destroyed)
+				{
+					mb.m_started = true;
+					mb.Call("Start");
+				}
 			}
 		}
 
