@@ -104,13 +104,21 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// The active object with that name, or whose path from a root ends with it.
+	/// The active object with that name, or whose path from a root ends with it; NAME#N is the Nth
+	/// such object in screen order (the rows of a list share one name).
 	/// </summary>
 	public static GameObject Find(string nameOrPath)
 	{
+		int hash = nameOrPath.LastIndexOf('#');
+		int skip = 0;
+		if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out skip))
+		{
+			nameOrPath = nameOrPath.Substring(0, hash);
+			skip--;
+		}
 		foreach (GameObject root in EngineLoop.RootObjects)
 		{
-			GameObject found = Find(root.transform, root.name, nameOrPath);
+			GameObject found = Find(root.transform, root.name, nameOrPath, ref skip);
 			if (found != null)
 			{
 				return found;
@@ -119,20 +127,20 @@ public static class GameHost
 		throw new ArgumentException("no active object " + nameOrPath);
 	}
 
-	private static GameObject Find(Transform node, string path, string nameOrPath)
+	private static GameObject Find(Transform node, string path, string nameOrPath, ref int skip)
 	{
 		if (!node.gameObject.activeInHierarchy)
 		{
 			return null;
 		}
-		if (node.name == nameOrPath || path.EndsWith("/" + nameOrPath))
+		if ((node.name == nameOrPath || path.EndsWith("/" + nameOrPath)) && skip-- == 0)
 		{
 			return node.gameObject;
 		}
 		for (int i = 0; i < node.childCount; ++i)
 		{
 			Transform child = node.GetChild(i);
-			GameObject found = Find(child, path + "/" + child.name, nameOrPath);
+			GameObject found = Find(child, path + "/" + child.name, nameOrPath, ref skip);
 			if (found != null)
 			{
 				return found;

@@ -504,6 +504,8 @@ public class NetworkManager : SingletonObject<NetworkManager>
 		}
 
 		LobbyManager.Instance.UpdateInfoPanel();
+		LobbyManager.Instance.chargePanel.UpdateItem(parentNode["paymentIdx"].AsInt);
+		InAppManager.Instance.SendSuccessMessage(parentNode["paymentIdx"].AsInt);
 	}
 
 	private bool m_isStartGame;

@@ -31,6 +31,15 @@ namespace GameServer
 
 		/// <summary>Added to the system clock for the bullet times (a test's simulated time can move the server's on).</summary>
 		public TimeSpan TimeShift { get; set; }
+
+		/// <summary>The account of a device, whose values a test may set (e.g. no bullets left).</summary>
+		public Player Account(string userID)
+		{
+			lock (m_players)
+			{
+				return m_players.Find(x => x.userID == userID);
+			}
+		}
 		#endregion
 
 		#region Start / Stop
@@ -323,10 +332,10 @@ namespace GameServer
 			return r;
 		}
 
-		/// <summary>Grants a paid pack (by payment idx or code) as the real server does after the store's receipt; a one-time pack (shopType 2) only once.</summary>
+		/// <summary>Grants a paid pack (by payment idx, or the plug-in's purchase string "code/price/amount") as the real server does after the store's receipt; a one-time pack (shopType 2) only once.</summary>
 		JsonObject Billing(Player p, string idx)
 		{
-			JsonNode pay = m_tables["static_tbl_payment"].AsArray().FirstOrDefault(x => x["idx"].ToString() == idx || (string)x["code"] == idx);
+			JsonNode pay = m_tables["static_tbl_payment"].AsArray().FirstOrDefault(x => x["idx"].ToString() == idx || (string)x["code"] == idx.Split('/')[0]);
 			if (pay == null)
 				return Reply(0);
 			int shopType = (int)pay["shopType"];

@@ -14,10 +14,11 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool useGravity = true, isKinematic;
-		/// <summary>A continuous force acting for one physics step on a body of mass 1.</summary>
+		/// <summary>A continuous force acting for one physics step (Unity's default fixed step, 0.02 s)
+		/// on a body of mass 1.</summary>
 		public void AddForce(Vector3 force)
 		{
-			if (!isKinematic) velocity += force * Time.s_step;
+			if (!isKinematic) velocity += force * 0.02f;
 		}
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
