@@ -158,18 +158,18 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A falling body whose colliders reach the top of a solid collider below stops on it.</summary>
+		/// <summary>A falling body whose colliders reach the top of a solid collider below stops on it
+		/// (pushed out of it while its collider's centre is still above that top).</summary>
 		private static void Rest(Rigidbody body, Collider[] colliders)
 		{
 			foreach (Collider own in body.gameObject.m_components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
 			{
 				Bounds b = own.bounds;
-				float fall = -body.velocity.y * Time.deltaTime;
 				foreach (Collider other in colliders)
 				{
 					if (other.isTrigger || other.gameObject == body.gameObject || Ignored(own.gameObject.layer, other.gameObject.layer)) continue;
 					Bounds o = other.bounds;
-					bool above = b.min.y <= o.max.y && b.min.y + fall >= o.max.y - 1e-4f;
+					bool above = b.min.y <= o.max.y && b.center.y >= o.max.y;
 					if (!above || b.max.x < o.min.x || b.min.x > o.max.x || b.max.z < o.min.z || b.min.z > o.max.z) continue;
 					body.transform.position += new Vector3(0, o.max.y - b.min.y, 0);
 					body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
