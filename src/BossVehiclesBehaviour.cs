@@ -101,7 +101,6 @@ public class BossVehiclesBehaviour : BossBehaviour
 	protected override void BossDieEvent()
 	{
 		SingletonObject<EffectManager>.Instance.ShowEffect("ExplosiveGroundBig", base.Position, true, false);
-		SingletonObject<EnemyManager>.Instance.Push(base.transform.parent.gameObject, true);
 		// The vehicle boss is pooled away and the last boss appears where it stood.
 		GameObject gameObject = SingletonObject<EnemyManager>.Instance.PopObject("Last");
 		BossBehaviour componentInChildren = gameObject.GetComponentInChildren<BossBehaviour>();
@@ -110,6 +109,7 @@ public class BossVehiclesBehaviour : BossBehaviour
 			componentInChildren.BossAppear();
 		}
 		componentInChildren.Position = base.Position;
+		SingletonObject<EnemyManager>.Instance.Push(base.transform.parent.gameObject, true);
 		SingletonObject<EnemyManager>.Instance.SummonAirUnits(true);
 	}
 }

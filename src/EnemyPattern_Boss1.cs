@@ -484,8 +484,8 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		velocity -= Position;			
 		velocity.Normalize();
 		// This raises the X part to unit size, so sideways following runs at FollowSpeed or
-		// faster. If X is exactly 0 this divides by zero.
-		if(Mathf.Abs(velocity.x) < 1f)
+		// faster.
+		if(Mathf.Abs(velocity.x) < 1f && velocity.x != 0f)
 			velocity /= Mathf.Abs(velocity.x);
 		
 		Position += velocity * FollowSpeed * dt; 

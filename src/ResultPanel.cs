@@ -42,6 +42,7 @@ public class ResultPanel : BasePanel
     private int m_iLevelUpCount;
     private int m_iLevelUpRewardCoin;
     private int m_iLevelUpRewardLupy;
+    private uint m_iBestScore;
 
     // Use this for initialization
     void Start()
@@ -114,6 +115,7 @@ public class ResultPanel : BasePanel
 
         // The label is filled before SetBest so it compares against the previous record.
         m_BestScoreLabel.text = Utility.castCashRest(pInfoMgr.BestScore > m_iScore ? pInfoMgr.BestScore : (uint)m_iScore);
+        m_iBestScore = pInfoMgr.BestScore;
         pInfoMgr.SetBest(m_iScore, dis);
 
         StartCoroutine(IncreaseSlider());
@@ -155,7 +157,7 @@ public class ResultPanel : BasePanel
         m_ScoreEffectLabel.gameObject.SetActive(true);
         m_ScoreEffectLabel.text = Utility.castCashRest(m_iScore);
         // A score equal to the record is not a new record.
-        if (m_iScore <= PlayerInfoManager.Instance.BestScore)
+        if (m_iScore <= m_iBestScore)
         {
             return;
         }

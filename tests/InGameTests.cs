@@ -209,8 +209,8 @@ public class InGameTests
 		InGameManager game = StartMatch(4, 1);
 		Game.Do("wait 2.5");
 
-		// The enemy at x 3 walks outside the bullets' lane; the grenade lands about 19 m ahead.
-		WaitUntil(() => Enemies("enemy_A").Any(e => e.PositionX == 3 && e.PositionZ < 62));
+		// The enemy at x 3 walks outside the bullets' lane; the grenade lands about 50 m ahead.
+		WaitUntil(() => Enemies("enemy_A").Any(e => e.PositionX == 3 && e.PositionZ < 92));
 		EnemyBaseBehaviour target = Enemies("enemy_A").Single(e => e.PositionX == 3);
 		Assert.Equal(target.GetInfo.MaxHP, target.GetInfo.HP);
 		Game.Do("click ItemBtn0", "click ItemBtn0");

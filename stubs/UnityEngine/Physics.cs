@@ -119,7 +119,7 @@ namespace UnityEngine
 				if (body.isKinematic) continue;
 				if (body.useGravity) body.velocity += gravity * dt;
 				body.transform.position += body.velocity * dt;
-				if (body.velocity.y < 0) Rest(body, colliders);
+				if (body.velocity.y < 0) Rest(body, colliders, -body.velocity.y * dt);
 			}
 			Bounds[] bounds = colliders.Select(c => c.bounds).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
@@ -159,8 +159,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A falling body whose colliders reach the top of a solid collider below stops on it
-		/// (pushed out of it while its collider's centre is still above that top).</summary>
-		private static void Rest(Rigidbody body, Collider[] colliders)
+		/// (pushed out of it while its collider's centre was above that top before this step's drop).</summary>
+		private static void Rest(Rigidbody body, Collider[] colliders, float drop)
 		{
 			foreach (Collider own in body.gameObject.m_components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
 			{
@@ -169,7 +169,7 @@ namespace UnityEngine
 				{
 					if (other.isTrigger || other.gameObject == body.gameObject || Ignored(own.gameObject.layer, other.gameObject.layer)) continue;
 					Bounds o = other.bounds;
-					bool above = b.min.y <= o.max.y && b.center.y >= o.max.y;
+					bool above = b.min.y <= o.max.y && b.center.y + drop >= o.max.y;
 					if (!above || b.max.x < o.min.x || b.min.x > o.max.x || b.max.z < o.min.z || b.min.z > o.max.z) continue;
 					body.transform.position += new Vector3(0, o.max.y - b.min.y, 0);
 					body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
