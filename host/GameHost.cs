@@ -85,16 +85,8 @@ public static class GameHost
 				break;
 			case "set":
 				string[] nameValue = arg.Split(' ');
-				float value = float.Parse(nameValue[1], System.Globalization.CultureInfo.InvariantCulture);
-				GameObject target = Find(nameValue[0]);
-				if (target.GetComponent<UIScrollBar>() != null)
-				{
-					target.GetComponent<UIScrollBar>().value = value;
-				}
-				else
-				{
-					target.GetComponent<UISlider>().value = value;
-				}
+				// A scroll bar is a slider.
+				Find(nameValue[0]).GetComponent<UISlider>().value = float.Parse(nameValue[1], System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			default:
 				throw new ArgumentException("unknown command: " + words[0]);

@@ -36,19 +36,18 @@ public class PlayerCharacterStats : CharacterStats
 	#endregion
 
 	/// <summary>
-	/// Stat at a level grows linearly: 0 gives HP, 1 gives accuracy, any other index gives move
-	/// speed; lv 0 gives the base stat.
+	/// The base stat: 0 gives HP, 1 gives accuracy, any other index gives move speed.
 	/// </summary>
-	public float GetLvByIdx(int idx, int lv = 0)
+	public float GetLvByIdx(int idx)
 	{
 		switch(idx)
 		{
 		case 0:
-			return HP + (LvUPHP * lv);
+			return HP;
 		case 1:
-			return Accuracy + (LvUPAccuracy * lv);
+			return Accuracy;
 		default:
-			return MoveSpeed + (LvUPMoveSpeed * lv);
+			return MoveSpeed;
 		}
 	}
 }

@@ -2,9 +2,9 @@
 // best score 1,800) plays stage 1 (600 m) with Lukas and the M4A1.
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class EndGameTests
 {
@@ -29,29 +29,12 @@ public class EndGameTests
 	}
 
 	/// <summary>
-	/// Runs frames until the condition holds, failing after that many seconds.
-	/// </summary>
-	static void WaitUntil(Func<bool> condition, float seconds = 10)
-	{
-		for (float t = 0; !condition(); t += EngineLoop.FrameTime)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineLoop.Frame();
-		}
-	}
-
-	/// <summary>
 	/// Waits for the boss of that name (First, Last) to come within reach and be hit.
 	/// </summary>
 	static BossBehaviour Boss(InGameManager game, string name, float seconds = 10)
 	{
 		WaitUntil(() => game.Boss != null && game.Boss.transform.parent.name == name && !game.Boss.IsNotDamage, seconds);
 		return game.Boss;
-	}
-
-	static string Panel(string name)
-	{
-		return Regex.Match(Game.Screen, @"\[" + name + @"\]\n(  .*\n)*").Value;
 	}
 
 	static float Meter

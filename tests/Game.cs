@@ -2,7 +2,9 @@
 // and the host's commands.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using Xunit;
 
 public static class Game
 {
@@ -50,6 +52,26 @@ public static class Game
 	public static T Get<T>(string nameOrPath) where T : Component
 	{
 		return GameHost.Find(nameOrPath).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// One panel's part of the screen.
+	/// </summary>
+	public static string Panel(string name)
+	{
+		return Regex.Match(Screen, @"\[" + name + @"\]\n(  .*\n)*").Value;
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, failing after that many seconds.
+	/// </summary>
+	public static void WaitUntil(Func<bool> condition, float seconds = 10)
+	{
+		for (float t = 0; !condition(); t += EngineLoop.FrameTime)
+		{
+			Assert.True(t < seconds, "timed out");
+			EngineLoop.Frame();
+		}
 	}
 
 	#endregion

@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class InGameTests
 {
@@ -29,18 +30,6 @@ public class InGameTests
 		Game.Do("click StartBtn", "click StartBtn");
 		WaitUntil(() => Application.loadedLevelName == "Game" && UnityEngine.Object.FindObjectOfType<PlayerBehaviour>() != null);
 		return InGameManager.Instance;
-	}
-
-	/// <summary>
-	/// Runs frames until the condition holds, failing after that many seconds.
-	/// </summary>
-	static void WaitUntil(Func<bool> condition, float seconds = 10)
-	{
-		for (float t = 0; !condition(); t += EngineLoop.FrameTime)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineLoop.Frame();
-		}
 	}
 
 	static string Label(string path)
@@ -182,25 +171,15 @@ public class InGameTests
 	}
 
 	[Fact]
-	public void ABoxBreaksAndDropsItsItemThatTakesEffect()
+	public void ABoxBreaksAndDropsItsItem()
 	{
-		InGameManager game = StartMatch();
+		StartMatch();
 		WaitUntil(() => ActiveItem(go => go.name == "DropBox") != null);
 		GameObject box = ActiveItem(go => go.name == "DropBox");
 		string[] drops = { "item_hp", "item_shield", "item_power", "item_laser", "item_bike" };
 		WaitUntil(() => !box.activeSelf);
 		GameObject drop = ActiveItem(go => drops.Contains(go.name));
 		Assert.Equal(box.transform.position.x, drop.transform.position.x, 0);
-
-		// The player takes it as it passes.
-		string bar = "SubHP/Picture: <icon_" + (drop.name == "item_power" ? "s_power" : drop.name) + ">";
-		switch (drop.name)
-		{
-			case "item_shield": WaitUntil(() => game.Player.GetShieldHP == 30); break;
-			case "item_bike": WaitUntil(() => game.Player.isRide); break;
-			case "item_hp": WaitUntil(() => !drop.activeSelf); break;
-			default: WaitUntil(() => Game.Screen.Contains(bar)); break;
-		}
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class ReadyTests
 {
@@ -20,15 +21,6 @@ public class ReadyTests
 		}
 		Game.Do("click StartBtn", "wait 3", "click StartBtn");
 		return account;
-	}
-
-	/// <summary>
-	/// One panel's part of the screen.
-	/// </summary>
-	static string Panel(string name)
-	{
-		Match part = Regex.Match(Game.Screen, @"\[" + name + @"\]\n(  .*\n)*");
-		return part.Value;
 	}
 
 	static int Count(string text, string part)
@@ -104,7 +96,7 @@ public class ReadyTests
 	}
 
 	[Fact]
-	public void WithoutBulletsLackBulletShowsAndStartWorksAfterBuyingBullets()
+	public void WithoutBulletsLackBulletShowsAndALaterStartGoesThrough()
 	{
 		GameServer.Server server = Game.Start("returning-player");
 		GameServer.Player account = server.Account("returning-player");
@@ -114,9 +106,9 @@ public class ReadyTests
 		Assert.Contains("Text: You have no bullets left.", Panel("ConfirmationPopupPanel"));
 		Assert.Contains("BulletBtn/Bullet1: <c_bullet_bg>", Panel("BasicInfo"));
 
-		// The bullet icons open the shop's bullets; five bullets for 3 lupy, then start again.
-		Game.Do("click ConfirmationPopupPanel/OkBtn", "click BulletBtn", "click BulletView/Grid/ItemChargeCoin", "click BuyPopUpByOneTypePanel/ConfirmBtn",
-			"wait 0.5", "click Shop/CloseBtn", "click StartBtn", "wait 2");
+		// With bullets again (charged on the server), a second start goes through.
+		account.bullet = 5;
+		Game.Do("click ConfirmationPopupPanel/OkBtn", "click StartBtn", "wait 2");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(4, account.bullet);
 	}

@@ -15,9 +15,7 @@ public class ToolsTests
 		string data = Path.Combine(Path.GetTempPath(), "stage-tool-" + Guid.NewGuid());
 		string table = Path.Combine(data, "Resources/Table/Stage/Stage1.json");
 		Directory.CreateDirectory(Path.GetDirectoryName(table));
-		if (File.Exists(shipped)) File.Copy(shipped, table);
-		else File.WriteAllText(table, "{\"Len\":3000,\"Spawn\":[{\"CharacterName\":\"Soldier\",\"SpawnPosX\":-1,\"Meter\":120,\"isRight\":false,\"Pattern\":\"F\"},"
-			+ "{\"CharacterName\":\"Soldier\",\"SpawnPosX\":1,\"Meter\":2350,\"isRight\":true,\"Pattern\":\"LR\"}],\"item\":[{\"SpawnPosX\":0,\"Meter\":300,\"HP\":3,\"DropItem\":\"Coin\"}]}");
+		File.Copy(shipped, table);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		try
 		{

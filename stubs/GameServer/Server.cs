@@ -43,12 +43,12 @@ namespace GameServer
 		#endregion
 
 		#region Start / Stop
-		/// <summary>Loads the tables and the players (data/Players.json unless a file is named) and listens on 127.0.0.1.</summary>
-		public void Start(int port, string playersFile = null)
+		/// <summary>Loads the tables and the players (data/Players.json) and listens on 127.0.0.1.</summary>
+		public void Start(int port)
 		{
 			string data = Path.Combine(AppContext.BaseDirectory, "data");
 			m_tables = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "StaticTables.json"))).AsObject();
-			JsonNode players = JsonNode.Parse(File.ReadAllText(playersFile ?? Path.Combine(data, "Players.json")));
+			JsonNode players = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "Players.json")));
 			m_newPlayer = players["newPlayer"].AsObject();
 			m_players = players["players"].Deserialize<List<Player>>(s_options);
 			m_listener = new TcpListener(IPAddress.Loopback, port);
@@ -332,10 +332,10 @@ namespace GameServer
 			return r;
 		}
 
-		/// <summary>Grants a paid pack (by payment idx, or the plug-in's purchase string "code/price/amount") as the real server does after the store's receipt; a one-time pack (shopType 2) only once.</summary>
+		/// <summary>Grants a paid pack (by the plug-in's purchase string "code/price/amount") as the real server does after the store's receipt; a one-time pack (shopType 2) only once.</summary>
 		JsonObject Billing(Player p, string idx)
 		{
-			JsonNode pay = m_tables["static_tbl_payment"].AsArray().FirstOrDefault(x => x["idx"].ToString() == idx || (string)x["code"] == idx.Split('/')[0]);
+			JsonNode pay = m_tables["static_tbl_payment"].AsArray().FirstOrDefault(x => (string)x["code"] == idx.Split('/')[0]);
 			if (pay == null)
 				return Reply(0);
 			int shopType = (int)pay["shopType"];

@@ -32,16 +32,13 @@ public class InvGameItem
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 
-	int m_ID;
 	InvBaseItem m_BaseItem;
 
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
-		m_ID = id;
 		m_BaseItem = baseItem;
 	}
 
-	public int id { get { return m_ID; } }
 	public InvBaseItem baseItem { get { return m_BaseItem; } }
 }
 

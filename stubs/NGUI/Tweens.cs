@@ -1,7 +1,6 @@
 // Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenRotation, TweenScale, TweenColor): an
-// enabled tween moves its value from `from` to `to` over `duration` seconds on the frame loop, then
-// (style Once) disables itself and runs onFinished; Loop starts over, PingPong goes back and forth.
-using System.Collections.Generic;
+// enabled tween moves its value from `from` to `to` over `duration` seconds of real time on the frame
+// loop, then (style Once) disables itself; Loop starts over, PingPong goes back and forth.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -9,21 +8,15 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style { Once, Loop, PingPong }
 
 	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float m_Factor = 0f;
 	float m_Direction = 1f;
-	float m_DelayLeft = 0f;
-	bool m_Started = false;
 	float m_LastRealTime;
 
 	#region Play
 	public void ResetToBeginning()
 	{
-		m_Started = false;
 		m_Factor = m_Direction < 0f ? 1f : 0f;
 		Sample(m_Factor);
 	}
@@ -43,19 +36,8 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float now = Time.realtimeSinceStartup;
-		float delta = ignoreTimeScale ? now - m_LastRealTime : Time.deltaTime;
+		float delta = now - m_LastRealTime;
 		m_LastRealTime = now;
-
-		if (!m_Started)
-		{
-			m_Started = true;
-			m_DelayLeft = delay;
-		}
-		if (m_DelayLeft > 0f)
-		{
-			m_DelayLeft -= delta;
-			return;
-		}
 
 		m_Factor += (duration > 0f ? delta / duration : 1f) * m_Direction;
 		if (style == Style.Loop && m_Factor > 1f)
@@ -73,7 +55,6 @@ public abstract class UITweener : MonoBehaviour
 			m_Factor = Mathf.Clamp01(m_Factor);
 			Sample(m_Factor);
 			enabled = false;
-			EventDelegate.Execute(onFinished);
 		}
 		else
 		{

@@ -47,7 +47,6 @@ namespace UnityEngine
 		{
 			for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
 			{
-				if (d.Name == "src" && Directory.Exists(Path.Combine(d.FullName, "Resources"))) return d.FullName;
 				if (Directory.Exists(Path.Combine(d.FullName, "src", "Resources"))) return Path.Combine(d.FullName, "src");
 			}
 			return null;

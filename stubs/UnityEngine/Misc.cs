@@ -3,7 +3,6 @@
 // played animation state is current at once and ends after its length; a sound ends at once;
 // rendering draws nothing.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -98,29 +97,20 @@ namespace UnityEngine
 	#endregion
 
 	#region Rendering
-	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2 }
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60, orthographicSize = 5;
-		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor;
 		public RenderTexture targetTexture;
 
-		private static readonly List<Camera> s_cameras = new List<Camera>();
-
-		public Camera() { s_cameras.Add(this); }
-
 		/// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
 		public static Camera main
 		{
-			get
-			{
-				s_cameras.RemoveAll(c => c.m_destroyed);
-				return s_cameras.FirstOrDefault(c => c.isActiveAndEnabled && c.tag == "MainCamera");
-			}
+			get { return FindObjectsOfType(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
 		}
 
 		/// <summary>Draws nothing.</summary>
@@ -142,7 +132,7 @@ namespace UnityEngine
 		{
 			Vector3 v = worldToCameraMatrix.MultiplyPoint(position);
 			float w = rect.width * Screen.width, h = rect.height * Screen.height, depth = -v.z;
-			float half = orthographic ? orthographicSize : depth * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+			float half = depth * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 			float nx = v.x / (half * w / h), ny = v.y / half;
 			return new Vector3(rect.x * Screen.width + (nx + 1) / 2 * w, rect.y * Screen.height + (ny + 1) / 2 * h, depth);
 		}

@@ -80,7 +80,7 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				if (y is IEnumerator) { m_stack.Push((IEnumerator)y); continue; }
-				m_wait = y ?? this;
+				m_wait = y;
 				if (y is WaitForSeconds) m_resumeTime = Time.s_time + ((WaitForSeconds)y).m_seconds;
 				return;
 			}
@@ -89,8 +89,6 @@ namespace UnityEngine
 		/// <summary>Whether the current wait is over (called from the frame loop, except for the first step).</summary>
 		private bool Ready()
 		{
-			if (m_wait == null) return true;
-			if (m_wait == this) return true;
 			if (m_wait is WaitForSeconds) return Time.s_time >= m_resumeTime - 1e-6;
 			if (m_wait is WWW) { ((WWW)m_wait).WaitDone(); return true; }
 			if (m_wait is Coroutine) return ((Coroutine)m_wait).m_done;
@@ -174,8 +172,7 @@ namespace UnityEngine
 
 		internal void OnDeactivated()
 		{
-			m_coroutines.ForEach(c => c.m_done = true);
-			m_coroutines.Clear();
+			StopAllCoroutines();
 			if (enabled && m_awoken) Call("OnDisable");
 		}
 
@@ -225,11 +222,6 @@ namespace UnityEngine
 			foreach (Coroutine c in m_coroutines.Where(x => x.m_routine == routine).ToArray()) Stop(c);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) Stop(routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_coroutines.ToArray()) Stop(c);
@@ -250,7 +242,6 @@ namespace UnityEngine
 			m_invokes.Add(new Invocation { m_name = methodName, m_time = Time.s_time + time, m_rate = repeatRate });
 		}
 
-		public void CancelInvoke() { m_invokes.Clear(); }
 		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.m_name == methodName); }
 		#endregion
 

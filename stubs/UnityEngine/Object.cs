@@ -19,7 +19,6 @@ namespace UnityEngine
 		#endregion
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		#region Null semantics
 		private static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }

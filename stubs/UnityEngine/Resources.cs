@@ -1,11 +1,10 @@
 // Stand-in for Unity's Resources and its asset types (UnityEngine): Load/LoadAll over
 // Application.dataPath/Resources. Text files are TextAssets, .prefab files prefab descriptions, and
-// empty art/sound files blank Texture2D/Sprite/AudioClip/Material placeholders named after the file.
+// empty art/sound files (.png, .ogg) blank Texture/Sprite/AudioClip placeholders named after the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -13,9 +12,7 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<(string, Type), Object> s_cache = new Dictionary<(string, Type), Object>();
 
-		private static readonly string[] s_text = { ".json", ".txt", ".csv", ".bytes", ".xml" };
-		private static readonly string[] s_image = { ".png", ".jpg", ".jpeg", ".psd", ".tga" };
-		private static readonly string[] s_sound = { ".ogg", ".wav", ".mp3" };
+		private static readonly string[] s_text = { ".json", ".txt", ".csv" };
 
 		private static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
@@ -69,16 +66,15 @@ namespace UnityEngine
 			string ext = Path.GetExtension(file).ToLowerInvariant();
 			Type[] kinds = ext == ".prefab" ? new[] { typeof(GameObject) }
 				: s_text.Contains(ext) ? new[] { typeof(TextAsset) }
-				: s_image.Contains(ext) ? new[] { typeof(Texture2D), typeof(Sprite) }
-				: s_sound.Contains(ext) ? new[] { typeof(AudioClip) }
-				: ext == ".mat" ? new[] { typeof(Material) }
+				: ext == ".png" ? new[] { typeof(Texture), typeof(Sprite) }
+				: ext == ".ogg" ? new[] { typeof(AudioClip) }
 				: new Type[0];
 			Type kind = kinds.FirstOrDefault(k => type.IsAssignableFrom(k));
 			if (kind == null) return null;
 			Object asset;
 			if (s_cache.TryGetValue((file, kind), out asset)) return asset;
 			if (kind == typeof(GameObject)) asset = Prefab.Build(file);
-			else if (kind == typeof(TextAsset)) asset = new TextAsset(File.ReadAllBytes(file));
+			else if (kind == typeof(TextAsset)) asset = new TextAsset(File.ReadAllText(file));
 			else asset = (Object)Activator.CreateInstance(kind, true);
 			if (kind != typeof(GameObject)) asset.name = Path.GetFileNameWithoutExtension(file);
 			s_cache[(file, kind)] = asset;
@@ -89,19 +85,14 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		private readonly byte[] m_bytes;
+		private readonly string m_text;
 
-		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
+		internal TextAsset(string text) { m_text = text; }
 
-		public byte[] bytes { get { return m_bytes; } }
-		public string text { get { return new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF'); } }
+		public string text { get { return m_text; } }
 	}
 
 	public class Texture : Object
-	{
-	}
-
-	public class Texture2D : Texture
 	{
 	}
 

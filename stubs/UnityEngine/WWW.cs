@@ -35,10 +35,9 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return m_task.IsCompleted; } }
-		/// <summary>Null on success.</summary>
-		public string error { get { return isDone ? m_error : null; } }
-		public string text { get { return isDone ? m_text ?? string.Empty : string.Empty; } }
+		/// <summary>Null on success (and while the request runs).</summary>
+		public string error { get { return m_error; } }
+		public string text { get { return m_text ?? string.Empty; } }
 
 		internal void WaitDone()
 		{
