@@ -147,8 +147,8 @@ public static class GameHost
 
 	/// <summary>
 	/// Every active panel (an active child of a root object, such as the UI root's panels) with its
-	/// labels' text, its sprites' names (in angle brackets), its sliders' values (in square brackets)
-	/// and its buttons.
+	/// labels' text, its sprites' names (in angle brackets), its sliders' values (in square brackets),
+	/// its input fields and its buttons.
 	/// </summary>
 	public static string Screen()
 	{
@@ -196,6 +196,11 @@ public static class GameHost
 			if (slider != null)
 			{
 				text.AppendLine("  " + childPath + ": [" + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
+			}
+			UIInput input = child.GetComponent<UIInput>();
+			if (input != null)
+			{
+				text.AppendLine("  (input) " + childPath + ": " + input.value);
 			}
 			if (child.GetComponent<UIButton>() != null || child.GetComponent<UIEventListener>() != null)
 			{
