@@ -27,9 +27,10 @@ public class ReadyItemSlot : MonoBehaviour
 	public void SetItem(int key)
 	{
 		// An item key with no data, such as the 0 GameReady passes for an empty slot, shows the
-		// empty label and keeps the previous m_info.
+		// empty label and clears m_info.
 		ItemInfo? info = 
 			Singleton<DataManager>.Instance.GetItemInfo(key);
+		m_info = info.GetValueOrDefault();
 		
 		itemImage.gameObject.SetActive	(info.HasValue);
 		itemNumberLabel.gameObject.SetActive(info.HasValue);
@@ -39,8 +40,6 @@ public class ReadyItemSlot : MonoBehaviour
 		if(!info.HasValue)
 			return;
 		
-		m_info = info.Value;	
-		
 		itemImage.spriteName = m_info.SpriteName;
 		this.itemNumberLabel.text = 
 			PlayerInfoManager.Instance.GetItemCount(m_info.idx).ToString();
@@ -48,8 +47,7 @@ public class ReadyItemSlot : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// After an empty SetItem this returns the idx of the last item shown, or the default value if
-	/// none was ever set.
+	/// The idx of the item shown, or the default value (no item) for an empty slot.
 	/// </summary>
 	public int ReleaseItem()
 	{

@@ -82,8 +82,9 @@ public class ReadyTests
 		Assert.Contains("Description: All item slots are full.", Panel("MessagePopUpPanel"));
 		Assert.Equal(3, Count(Panel("PopupSubItem"), Mark));
 
-		// Freeing the second slot (Shield) lets Grenade in behind the others.
-		Game.Do("click MessagePopUpPanel/OkBtn", "click PopupSubItem/Slot2", "click ItemView/Grid/ItemReadyActive#4", "click PopupSubItem/CloseBtn");
+		// Freeing the second slot (Shield) lets Grenade in behind the others; the emptied third slot
+		// releases nothing.
+		Game.Do("click MessagePopUpPanel/OkBtn", "click PopupSubItem/Slot2", "click PopupSubItem/Slot3", "click ItemView/Grid/ItemReadyActive#4", "click PopupSubItem/CloseBtn");
 		Assert.Equal(new[] { 1, 3, 4 }, PlayerInfoManager.Instance.equipActiveItemList);
 
 		// Heal used up elsewhere: the server refuses the start (-20) and no bullet is spent.
