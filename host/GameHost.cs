@@ -1,5 +1,5 @@
 // Stands in for the Unity player: registers the scenes' root prefabs, loads the first scene, runs
-// frames, passes typed input (click, press, type, key, set) to the UI and prints the screen as text.
+// frames, passes typed input (click, press, type, key, set, touch) to the UI and prints the screen as text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +83,11 @@ public static class GameHost
 				string name = space < 0 ? arg : arg.Substring(0, space);
 				Find(name).GetComponent<UIInput>().value = space < 0 ? string.Empty : arg.Substring(space + 1);
 				break;
+			case "touch":
+			case "untouch":
+				string[] xy = arg.Split(' ');
+				Input.SetMouse(0, words[0] == "touch", new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0));
+				break;
 			case "set":
 				string[] nameValue = arg.Split(' ');
 				// A scroll bar is a slider.
@@ -148,7 +153,7 @@ public static class GameHost
 	/// <summary>
 	/// Every active panel (an active child of a root object, such as the UI root's panels) with its
 	/// labels' text, its sprites' names (in angle brackets), its sliders' values (in square brackets),
-	/// its input fields and its buttons.
+	/// its input fields, its toggles and its buttons.
 	/// </summary>
 	public static string Screen()
 	{
@@ -201,6 +206,11 @@ public static class GameHost
 			if (input != null)
 			{
 				text.AppendLine("  (input) " + childPath + ": " + input.value);
+			}
+			UIToggle toggle = child.GetComponent<UIToggle>();
+			if (toggle != null)
+			{
+				text.AppendLine("  (toggle) " + childPath + ": " + (toggle.value ? "on" : "off"));
 			}
 			if (child.GetComponent<UIButton>() != null || child.GetComponent<UIEventListener>() != null)
 			{

@@ -105,10 +105,7 @@ public class InGameTests
 		Assert.True(aim() < 0.1f);
 		Game.Do("click AimBtn", "wait 0.3");
 		Assert.True(aim() > 0.2f);
-		Input.SetMouse(0, true, new Vector3(640, 600, 0));
-		Game.Do("wait 0.1");
-		Input.SetMouse(0, false, new Vector3(640, 300, 0));
-		Game.Do("wait 0.3");
+		Game.Do("touch 640 600", "wait 0.1", "untouch 640 300", "wait 0.3");
 		Assert.False(Game.Get<UIToggle>("AimBtn").value);
 		Assert.True(aim() < 0.1f);
 
