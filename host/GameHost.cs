@@ -23,14 +23,19 @@ public static class GameHost
 	}
 
 	/// <summary>
-	/// Points the game at the server stand-in on this machine when no setting says otherwise,
-	/// then loads the first scene and lets it start.
+	/// When no setting names a server, runs the server stand-in here on a free port, on the game's
+	/// clock (it moves only as frames run, e.g. with wait, so both count the same bullets), and points
+	/// the game at it; then loads the first scene and lets it start.
 	/// </summary>
 	public static void Start()
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 		{
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:8085/{0}");
+			GameServer.Server server = new GameServer.Server();
+			DateTime started = DateTime.Now;
+			server.Clock = () => started.AddSeconds(Time.realtimeSinceStartup);
+			server.Start(0);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port + "/{0}");
 		}
 		EngineLoop.Reset();
 		RegisterScenes();

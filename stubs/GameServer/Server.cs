@@ -29,8 +29,11 @@ namespace GameServer
 		/// <summary>The port listened on (the one asked for, or the free one picked for port 0).</summary>
 		public int Port { get; private set; }
 
-		/// <summary>Added to the system clock for the bullet times (a test's simulated time can move the server's on).</summary>
+		/// <summary>Added to the clock for the bullet times (a test's simulated time can move the server's on).</summary>
 		public TimeSpan TimeShift { get; set; }
+
+		/// <summary>The clock the times are counted on: the system clock, or the game's when the host runs this server.</summary>
+		public Func<DateTime> Clock { get; set; } = () => DateTime.Now;
 
 		/// <summary>The account of a device, whose values a test may set (e.g. no bullets left).</summary>
 		public Player Account(string userID)
@@ -106,7 +109,7 @@ namespace GameServer
 				query[kv[0]] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "";
 			}
 			// Whole seconds, as the times are sent.
-			DateTime now = DateTime.Now + TimeShift;
+			DateTime now = Clock() + TimeShift;
 			now = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
 			JsonObject reply;
 			lock (m_players)
@@ -153,6 +156,8 @@ namespace GameServer
 				case "selectCharacterPage.php":
 					return SelectCharacter(p, int.Parse(q["charidx"]));
 				case "buyStorePage.php":
+					// Bullets already recharged are added before a bullet pack.
+					Recharge(p, now);
 					return Buy(p, int.Parse(q["itemIdx"]), int.Parse(q["actionType"]), isLupy, int.Parse(q["count"]));
 				case "upgradeCharPage.php":
 				case "upgradeWeaponPage.php":
@@ -160,6 +165,7 @@ namespace GameServer
 				case "getGambleItemPage.php":
 					return Gamble(p, int.Parse(q["idx"]));
 				case "buyBillingPage.php":
+					Recharge(p, now);
 					return Billing(p, q["idx"]);
 				case "addBulletPage.php":
 					bool isFull = p.bullet >= Config("MaxBulletCount");
