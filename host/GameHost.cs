@@ -31,16 +31,25 @@ public static class GameHost
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
 		{
-			GameServer.Server server = new GameServer.Server();
 			DateTime started = DateTime.Now;
-			server.Clock = () => started.AddSeconds(Time.realtimeSinceStartup);
-			server.Start(0);
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port + "/{0}");
+			StartServer().Clock = () => started.AddSeconds(Time.realtimeSinceStartup);
 		}
 		EngineLoop.Reset();
 		RegisterScenes();
 		Application.LoadLevel(FirstScene);
 		EngineLoop.Frame();
+	}
+
+	/// <summary>
+	/// Starts a server stand-in (players from its data file) here on a free port and points the
+	/// game at it.
+	/// </summary>
+	public static GameServer.Server StartServer()
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port + "/{0}");
+		return server;
 	}
 
 	#endregion

@@ -21,9 +21,7 @@ public static class Game
 		{
 			s_server.Stop();
 		}
-		s_server = new GameServer.Server();
-		s_server.Start(0);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + s_server.Port + "/{0}");
+		s_server = GameHost.StartServer();
 		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", deviceId);
 		if (Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH") == null)
 		{
