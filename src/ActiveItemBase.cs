@@ -50,8 +50,8 @@ public class ActiveItemBase : BaseMonoBehaviour {
     protected void BulletProcess(){
         List<GameObject> bullets = SingletonObject<ObjectManager>.Instance.ActiveObjects;
 
-        // Count is read on every pass because pushing a bullet can change the active list.
-        for(int i = 0; i < bullets.Count; i++){
+        // Walked from the end, because pushing a bullet removes it from the active list.
+        for(int i = bullets.Count - 1; i >= 0; i--){
             GameObject go = bullets[i];
             if(go.layer == LayerNumber.EBulletLayer){
                 TargetBulletProcess(go);

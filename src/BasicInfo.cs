@@ -56,18 +56,17 @@ public class BasicInfo : BasePanel
 		UserLevelData levelData = 
 			Singleton<DataManager>.Instance.GetLevelData(m_userInfo.level);
 		
-		// Returning here also skips the tween setup, which leaves m_CoinScale and m_LupyScale null
-		// for later count animations.
-		if(levelData == null)
-			return;
-		
-		// Subtracts the level's base exp to get progress within the level, and unsigned math wraps
-		// if exp is below that base.
-		uint Exp = m_userInfo.exp - levelData.exp;
-		
-		// For example, 50 exp into a level needing 200 gives 0.25, which shows as "25%".
-		expSlider.value = (float)Exp/(float)levelData.nextExp;
-		expLabel.text = string.Format("{0:#0}%", expSlider.value*100);
+		// Without level data only the exp bar is skipped; the tween setup below still runs.
+		if(levelData != null)
+		{
+			// Subtracts the level's base exp to get progress within the level, and unsigned math
+			// wraps if exp is below that base.
+			uint Exp = m_userInfo.exp - levelData.exp;
+			
+			// For example, 50 exp into a level needing 200 gives 0.25, which shows as "25%".
+			expSlider.value = (float)Exp/(float)levelData.nextExp;
+			expLabel.text = string.Format("{0:#0}%", expSlider.value*100);
+		}
 		
 		m_CoinScale = coinLabel.GetComponent<TweenScale>();
 		m_LupyScale = lupyLabel.GetComponent<TweenScale>();

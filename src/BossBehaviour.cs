@@ -245,7 +245,7 @@ public class BossBehaviour : EnemyBaseBehaviour
 		// Stage wraps over MaxStage for data, and each full cycle adds one level: with MaxStage 5,
 		// stage 7 uses data 2 at level 1.
 		BossCharacterStats bossCharacterStats = Singleton<DataManager>.Instance.GetBossCharacterStats((SingletonObject<InGameManager>.Instance.Stage - 1) % StaticData.MaxStage + 1, this.bType);
-		this.GetInfo.SetData<BossCharacterStats>(bossCharacterStats, SingletonObject<InGameManager>.Instance.Stage / StaticData.MaxStage);
+		this.GetInfo.SetData<BossCharacterStats>(bossCharacterStats, (SingletonObject<InGameManager>.Instance.Stage - 1) / StaticData.MaxStage);
 		this.GetInfo.ConvertBossFireDelay(bossCharacterStats.dashAttack, this.bType == BossType.First);
 		this.Pattern = bossCharacterStats.Pattern;
 		this.m_fSummonTime = bossCharacterStats.SummonTime;

@@ -46,9 +46,10 @@ public class CameraShake : BaseMonoBehaviour
 	
 	public void StartShake(float shakeTime = 0)
 	{
-		// A shake time of 0 means the shake runs until StopShake is called.
+		// A shake time of 0 means the shake runs until StopShake is called, even if timed shakes
+		// come on top of it.
 		float endTime = Time.time + shakeTime;
-		m_isInfinity = (shakeTime == 0.0f);
+		m_isInfinity |= (shakeTime == 0.0f);
 		
 		// Overlapping calls can only extend the end time, never shorten it.
 		if( m_fEndTime < endTime )

@@ -77,9 +77,6 @@ public class StringCommandManager : Singleton<StringCommandManager>
 	{
 		m_CommandDictionary.Clear();
 		SystemManager.GarbageClear();
-		// After Clean the dictionary is null, so any later Add, Execute or Remove on this instance
-		// throws.
-		m_CommandDictionary = null;
 	}
 	
 	

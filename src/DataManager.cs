@@ -514,8 +514,7 @@ public class DataManager : Singleton<DataManager>
 		if (CheckKey (stageName, BossStatsDictionary))
 			return null;
 
-		// This still throws if the stage exists but has no boss of _type.
-		return BossStatsDictionary [stageName] [_type];
+		return BossStatsDictionary [stageName].ContainsKey (_type) ? BossStatsDictionary [stageName] [_type] : null;
 	}
 
 	/// <summary>

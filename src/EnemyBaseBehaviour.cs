@@ -238,7 +238,7 @@ public class EnemyBaseBehaviour : CharacterBehaviour<EnemyStatsInfo>
             m_EnemyPattern[Pattern].enabled = false;
 
         Pattern = type;
-        // Passes false so it does not fire on spawn; the pattern decides when to call StartFire.
+        // Passes false so it holds fire on spawn; the pattern's attack states turn IsAttack on.
         AppearSetting(false);
         // Set before OnEnter, which copies isRight into the pattern.
         isRight = _isRight;

@@ -482,10 +482,12 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 	{
 		Vector3 velocity = SingletonObject<InGameManager>.Instance.Player.Position;			
 		velocity -= Position;			
+		float gapX = Mathf.Abs(velocity.x);
 		velocity.Normalize();
 		// This raises the X part to unit size, so sideways following runs at FollowSpeed or
-		// faster.
-		if(Mathf.Abs(velocity.x) < 1f && velocity.x != 0f)
+		// faster. Within one step of the player on X the plain direction is kept, since the raised
+		// one would carry the boss past the player, far off at a near-zero X.
+		if(Mathf.Abs(velocity.x) < 1f && gapX > FollowSpeed * dt)
 			velocity /= Mathf.Abs(velocity.x);
 		
 		Position += velocity * FollowSpeed * dt; 
@@ -623,13 +625,11 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 	private bool movePosition(float dt, bool isForward = true, bool NotZChecked = false)
 	{
 		// This lerps from m_vecFirst to m_vecEnd. m_DashFactor grows by dt times
-		// m_fCorrectionValue, and the move ends when the target is within 3 units on the ground
-		// plane, or when Z passes the target.
+		// m_fCorrectionValue, and the move ends when the target is within 3 units, or when Z
+		// passes the target.
 		m_DashFactor += dt * m_fCorrectionValue;
 		Vector3 a = m_vecEnd;
 		Vector3 b = Position;
-		// 공중에서 내려 찍기에 관한 판정 삭제
-		a.y = b.y = 0f;					
 		if(Vector3.Distance(a, b) < fPlayerDistance || ((!NotZChecked && PositionZ < m_vecEnd.z && isForward)) || (!isForward && PositionZ > m_vecEnd.z))
 		{
 			m_DashFactor = 0;

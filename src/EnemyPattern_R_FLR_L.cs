@@ -14,7 +14,7 @@ public class EnemyPattern_R_FLR_L : EnemyBasePattern
 		base.OnEnter();
 		
 		CharacterActionChange(CharacterAction.ForwardMoveAttackAction);
-		PositionX = m_isRight ? MAXPOSX : -MAXPOSX;
+		PositionX = m_isRight ? -MAXPOSX : MAXPOSX;
 		StandardPosX = 2f;
 		m_ActionList.Add(goCenter);
 		m_ActionList.Add(goZigzag);		

@@ -435,7 +435,7 @@ public class GamePanel : BasePanel
 		float fEventTime = m_fDamageEventTime / (m_iColorEventCount * 2f);
 		
 		int eventCount = 0;
-		float beforeTime = Time.deltaTime;
+		float beforeTime = Time.time;
 		
 		bool isRed = true;
 		
@@ -446,7 +446,7 @@ public class GamePanel : BasePanel
 		while( eventCount < m_iColorEventCount ){
 			yield return null;
 			
-			float deltaTime = Time.deltaTime - beforeTime;
+			float deltaTime = Time.time - beforeTime;
 			beforeTime += deltaTime;
 			
 			float eventValue = Time.deltaTime / fEventTime;

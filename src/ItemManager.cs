@@ -250,7 +250,8 @@ public class ItemManager : PoolManager<ItemManager>
 
     public void AllItemEvent(Action<GameObject> action)
     {
-        for (int i = 0; i < ActiveObjects.Count; ++i)
-            action(ActiveObjects[i]);
+        // Walks a copy, because a box that the action breaks leaves the active list.
+        foreach (GameObject go in ActiveObjects.ToArray())
+            action(go);
     }
 }

@@ -680,7 +680,7 @@ public class NetworkManager : SingletonObject<NetworkManager>
 		BasePanel resultPanel = UIManager.Instance.OpenPanel(UIKey.InGameUIKey_ResultPanel);
 		if (resultPanel == null)
 		{
-			successEndGame(retCode, parentNode);
+			FailPopUP();
 			return;
 		}
 

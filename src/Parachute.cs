@@ -67,8 +67,7 @@ public class Parachute : BaseMonoBehaviour
 	{
 		animator.Play("landing");
 		
-		// Clearing the rider makes the next LateUpdate push the object, which ends the landing
-		// coroutine through StopAllCoroutines.
+		// Clearing the rider stops the following; the object is pushed when the landing ends.
 		m_boardingTrans = null;
 		
 		StartCoroutine(Utility.AnimationEndCheckIEnumerator(animator, "landing", PushObject, 1));
@@ -98,7 +97,8 @@ public class Parachute : BaseMonoBehaviour
 			}
 			Position = m_boardingTrans.position + pos + Vector3.up;
 			
-		}else {
+		}else if (m_boardingTrans || !m_boardingObject) {
+			// A landed parachute keeps its rider's object until its landing animation ends.
 			PushObject();
 		}
 	}

@@ -63,7 +63,7 @@ public class PausePanel : BasePanel
             // factor runs from 1 down to 0 within each second; scale goes from 1.5 to 0.7 and
             // alpha from 0 to 1, so each digit shrinks and fades in.
             float factor = countTIme - (count - 1f);
-            m_CountLabel.transform.localScale = Vector3.one * (1.5f * factor + 0.7f - factor);
+            m_CountLabel.transform.localScale = Vector3.one * (1.5f * factor + 0.7f * (1f - factor));
             m_CountLabel.color = Color.white - Color.black * factor;
         }
 

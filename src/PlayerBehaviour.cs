@@ -451,13 +451,13 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
         if (m_SubWepon != null)
         {
             // A failed sub-weapon lookup is only logged, leaving the event weapon on the main arm
-            // alone.
+            // alone and the sub weapon in hand.
             try
             {
-                m_SubWepon.gameObject.SetActive(false);
                 GameObject something = SingletonObject<ItemManager>.Instance.PopObject(weapon.name);
                 something.SendMessage("DisableItem", SendMessageOptions.DontRequireReceiver);
                 m_EventSubWeaponTran = something.transform;
+                m_SubWepon.gameObject.SetActive(false);
             }
             catch
             {
@@ -487,7 +487,9 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
 
     private void PushEventWeapon(Transform eventWeapon)
     {
-        SingletonObject<ItemManager>.Instance.Push(eventWeapon.gameObject);
+        // A sub-weapon copy that could not be fetched leaves nothing to push.
+        if (eventWeapon)
+            SingletonObject<ItemManager>.Instance.Push(eventWeapon.gameObject);
     }
     #endregion
 

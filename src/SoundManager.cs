@@ -57,8 +57,8 @@ public class SoundManager : SingletonObject<SoundManager>
 	{
 		if(CheckSound(name, m_BGMDictionary))
 		{
-			// Asking for the track already loaded does nothing, so the song does not restart.
-			if(m_BGMPlayer.clip!=null && m_BGMPlayer.clip.name.CompareTo(name)==0) return;
+			// Asking for the track already playing does nothing, so the song does not restart.
+			if(m_BGMPlayer.clip!=null && m_BGMPlayer.clip.name.CompareTo(name)==0 && m_BGMPlayer.isPlaying) return;
 			AudioClip ac = m_BGMDictionary[name];
 			m_BGMPlayer.clip = ac;
 			m_BGMPlayer.volume = BGMVolume;

@@ -197,6 +197,7 @@ public class UseItemButton : BaseMonoBehaviour
         inGame.UseItemCount[m_iEquipIdx] ++;
         count--;
         PlayerInfoManager.Instance.SetItemCount(m_itemInfo.idx, count);
+        m_iCount = count;
         m_ItemCountLabel.text = count.ToString();
 
         StartCoroutine(Cooldown());

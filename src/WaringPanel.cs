@@ -58,6 +58,7 @@ public class WaringPanel : BasePanel
                     ++count;
             }
         }
+        isActive = false;
         base.EndPanel();
     }
 }

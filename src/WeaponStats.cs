@@ -92,8 +92,9 @@ public class PlayerWeaponStats : WeaponStats
 	{ get; protected set;}
 
 	/// <summary>
-	/// Stat at a level grows linearly: 0 gives attack, 1 gives CSSpeed, any other index gives
-	/// range. Example: attack 10, LvUPAttack 2, lv 3 gives 16.
+	/// Stat at a level changes linearly: 0 gives attack, 1 gives CSSpeed (the fire interval, which
+	/// falls with each level), any other index gives range. Example: attack 10, LvUPAttack 2, lv 3
+	/// gives 16.
 	/// </summary>
 	public float GetLvByIdx(int idx, int lv = 0)
 	{
@@ -102,7 +103,7 @@ public class PlayerWeaponStats : WeaponStats
 		case 0:
 			return Attack + (LvUPAttack * lv);
 		case 1:
-			return CSSpeed + (LvUPCSSpeed * lv);
+			return CSSpeed - (LvUPCSSpeed * lv);
 		default:
 			return Range + (LvUPRange * lv);
 		}

@@ -132,16 +132,40 @@ public class EndGameTests
 		BossBehaviour last = Boss(game, "Last", 3);
 		last.Damage(last.GetInfo.MaxHP * 0.6f);
 
-		// Up in the air it follows the player, here standing right below it, then slams down.
+		// It climbs over several frames; up in the air it follows the player, here standing right
+		// below it, then slams down, with the player almost level, onto the ground and no further.
 		Func<bool> heal = () => { game.Player.Recovery(1); return false; };
+		WaitUntil(() => heal() || last.PositionY > 1, 25);
+		Assert.True(last.PositionY < 14);
 		WaitUntil(() => heal() || Math.Abs(last.PositionY - 15) < 0.01f && last.PositionZ < 1.01f, 25);
 		game.Player.PositionX = last.PositionX;
-		WaitUntil(() => heal() || last.CurrentCharacterState == CharacterState.DashBackState, 8);
+		WaitUntil(() => heal() || last.CurrentCharacterState == CharacterState.Dash_C_AttackState, 8);
+		game.Player.PositionX = last.PositionX + 0.001f;
+		float lowest = last.PositionY;
+		WaitUntil(() => heal() || (lowest = Math.Min(lowest, last.PositionY)) < -1 || last.CurrentCharacterState == CharacterState.DashBackState, 8);
+		Assert.True(lowest > -1);
 		WaitUntil(() => heal() || !last.IsNotDamage, 3);
 		Game.Do("wait 0.5");
 		Assert.True(last.gameObject.activeInHierarchy);
 		Assert.Equal(0, last.PositionY, 1);
 		Assert.InRange(last.PositionZ, 15, 50);
+	}
+
+	[Fact]
+	public void TheBossesOfTheLastStageOfTheFirstCycleHaveNoLevelGrowth()
+	{
+		Game.Start("returning-player");
+		Game.Do("click StartBtn", "wait 3");
+		InGameManager.Instance.Stage = StaticData.MaxStage - 1;
+		Game.Do("click StartBtn", "click StartBtn");
+		WaitUntil(() => Application.loadedLevelName == "Game" && Game.Screen.Contains("[InGamePanel]"));
+		BossBehaviour[] bosses = EnemyManager.Instance.gameObject.GetComponentsInChildren<BossBehaviour>(true);
+		Assert.Equal(2, bosses.Length);
+		foreach (BossBehaviour boss in bosses)
+		{
+			BossType type = boss is BossVehiclesBehaviour ? BossType.First : BossType.Last;
+			Assert.Equal(DataManager.Instance.GetBossCharacterStats(StaticData.MaxStage, type).HP, boss.GetInfo.MaxHP);
+		}
 	}
 
 	[Fact]

@@ -162,9 +162,26 @@ public class InGameTests
 		WaitUntil(() => Game.Get<UISlider>("PlayerInfo/HP").value < 1);
 		Assert.True(game.Player.GetInfo.HP < game.Player.GetInfo.MaxHP);
 
-		// Every 15 s a wave of soldiers comes down by parachute.
+		// Every 15 s a wave of soldiers comes down by parachute; a landed parachute stays for its
+		// landing (0.5 s).
 		WaitUntil(() => ObjectManager.Instance.ActiveObjects.Any(go => go.activeSelf && go.name == "Parachute_enemy"), 20);
 		Assert.Contains(Enemies("enemy_A").Concat(Enemies("enemy_B")), e => e.PositionY > 1);
+		GameObject landed = null;
+		WaitUntil(() => (landed = ObjectManager.Instance.ActiveObjects.FirstOrDefault(go => go.activeSelf && go.name == "Parachute_enemy"
+			&& go.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("landing"))) != null, 5);
+		Game.Do("wait 0.3");
+		Assert.True(landed.activeSelf);
+		Game.Do("wait 0.5");
+		Assert.False(landed.activeSelf);
+
+		// An R_FLR_L soldier comes in from its side and zigzags about 2 units off the centre.
+		EnemyBaseBehaviour zigzag = EnemyManager.Instance.SpawnEnemy("enemy_C", Vector3.forward * 40, EnemyPatternType.R_FLR_L, true).GetComponentInChildren<EnemyBaseBehaviour>();
+		zigzag.IsNotDamage = true;
+		for (int i = 0; i < 10; i++)
+		{
+			Game.Do("wait 0.1");
+			Assert.InRange(zigzag.PositionX, -3.5f, -0.5f);
+		}
 	}
 
 	[Fact]
@@ -266,9 +283,25 @@ public class InGameTests
 		WaitUntil(() => ActiveItem(go => go.name == "Missile") == null, 3);
 		Assert.DoesNotContain(before, e => e.isAlive());
 
+		// Its first strike (150) also breaks boxes of 100 HP and clears enemy bullets, two of each
+		// side by side in their pool's list.
 		WaitUntil(() => Enemies("Jeep").Length > 0);
 		before = alive();
+		GameObject[] bullets = { ObjectManager.Instance.PopObject("EnemyBulltet"), ObjectManager.Instance.PopObject("EnemyBulltet") };
+		GameObject[] boxes = { ItemManager.Instance.SpawnItem("DropBox", new Vector3(-2, 0, 40)), ItemManager.Instance.SpawnItem("DropBox", new Vector3(2, 0, 40)) };
+		foreach (GameObject bullet in bullets)
+		{
+			bullet.GetComponent<Bullet>().FireSet(0, 0, Vector3.zero);
+			bullet.transform.position = new Vector3(0, 1, 30);
+		}
+		foreach (GameObject box in boxes)
+		{
+			box.GetComponent<DropBox>().m_iHP = 100;
+		}
 		Game.Do("click ItemBtn1");
+		WaitUntil(() => !bullets[0].activeSelf, 4);
+		Assert.False(bullets[1].activeSelf);
+		Assert.DoesNotContain(boxes, box => box.activeSelf);
 		WaitUntil(() => ActiveItem(go => go.name == "HeavenGunnery") == null, 4);
 		Assert.DoesNotContain(before, e => e.isAlive());
 

@@ -89,10 +89,12 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool loop;
 
-		/// <summary>Nothing is heard: a sound ends at once.</summary>
-		public void Play() { }
-		public void Stop() { }
-		public bool isPlaying { get { return false; } }
+		private bool m_playing;
+
+		/// <summary>Nothing is heard: a sound ends at once, and a looping one plays until Stop.</summary>
+		public void Play() { m_playing = loop; }
+		public void Stop() { m_playing = false; }
+		public bool isPlaying { get { return m_playing; } }
 	}
 	#endregion
 
