@@ -188,14 +188,14 @@ public class BuyPopup : BasePanel
 
     void PressLeftBtn(GameObject go, bool press)
     {
-        // Press sets the direction and release sets 0; the loop ends itself by seeing 0, because
-        // StopCoroutine on a fresh enumerator does not stop the running one.
+        // Press sets the direction and release sets 0 and stops the loop by name, so a quick
+        // second press never leaves two loops running.
         m_iEventIdx = press ? 1 : 0;
 
         if(press)
-            StartCoroutine(UpdateCount());
+            StartCoroutine("UpdateCount");
         else
-            StopCoroutine(UpdateCount());
+            StopCoroutine("UpdateCount");
     }
 
     void PressRightBtn(GameObject go, bool press)
@@ -203,9 +203,9 @@ public class BuyPopup : BasePanel
         m_iEventIdx = press ? 2 : 0;
 
         if (press)
-            StartCoroutine(UpdateCount());
+            StartCoroutine("UpdateCount");
         else
-            StopCoroutine(UpdateCount());
+            StopCoroutine("UpdateCount");
     }
 
 

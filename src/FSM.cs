@@ -127,14 +127,13 @@ public class FSM<State, Event, Parent> {
 	{
 
 		try{
-			// The state may translate the event before lookup; a logged failure still returns
-			// true.
+			// The state may translate the event before lookup; a logged failure returns false.
 			return ChangeState (m_StateMap[Current_State].Command (_event));
 		}catch(System.Exception e)
 		{
 			Debug.Log(string.Format("Change Error Currnet : {0}, Event : {1}\n Error : {2}",Current_State,_event,e));
 		}
-		return true;
+		return false;
 	}
 
 }

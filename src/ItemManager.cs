@@ -155,8 +155,7 @@ public class ItemManager : PoolManager<ItemManager>
                 rigid.isKinematic = false;
                 rigid.useGravity = true;
 
-                // The upper bound is exclusive, so the last stored force is never picked.
-                rigid.AddForce(m_vecForceList[UnityEngine.Random.Range(0, m_vecForceList.Count - 1)] * addForce);
+                rigid.AddForce(m_vecForceList[UnityEngine.Random.Range(0, m_vecForceList.Count)] * addForce);
             }
         }
     }

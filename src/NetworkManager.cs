@@ -606,6 +606,7 @@ public class NetworkManager : SingletonObject<NetworkManager>
 				Utility.MessagePopUp("equipError");
 				return;
 			default:
+				LobbyManager.Instance.isStart = false;
 				FailPopUP();
 				return;
 		}

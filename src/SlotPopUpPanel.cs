@@ -244,9 +244,8 @@ public class SlotPopUpPanel : BasePanel
         for (int i = 0; i < gridTrans.childCount; i++)
         {
             Transform child = gridTrans.GetChild(i);
-            // Children are matched by name containing the item name, so the first child whose name
-            // includes it wins; with no match m_idx stays 0.
-            if (!child.name.Contains(newInfo.Value.Name))
+            // Children are named after their items; with no match m_idx stays 0.
+            if (child.name != newInfo.Value.Name)
                 continue;
 
             m_idx = i;

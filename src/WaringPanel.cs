@@ -43,7 +43,7 @@ public class WaringPanel : BasePanel
                 // The sound plays once per pulse, on the first rising frame past the threshold.
                 if (isUP && m_WaringSprite.alpha == 0)
                     SingletonObject<SoundManager>.Instance.PlayFX("eff_war_boss", null);
-                m_WaringSprite.alpha = (m_BGSprite.alpha - (0.7f - 0.7f * 0.3f)) / 0.3f;
+                m_WaringSprite.alpha = (m_BGSprite.alpha - (0.7f - 0.7f * 0.3f)) / (0.7f * 0.3f);
             }
             else
             {
