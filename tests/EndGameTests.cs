@@ -1,4 +1,4 @@
-// Tests of the end of a stage or a run (J23-J27): the returning player (level 3, 350 exp, 50 lupy,
+// Tests of the end of a stage or a run: the returning player (level 3, 350 exp, 50 lupy,
 // best score 1,800) plays stage 1 (600 m) with Lukas and the M4A1.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Tests of the game scene (J18-J22): the returning player (Lukas with the M4A1, 5 grenades and
+// Tests of the game scene: the returning player (Lukas with the M4A1, 5 grenades and
 // 2 heals) starts a match and plays stage 1 (src/Resources/Table/Stage/Stage1.json).
 using System;
 using System.Linq;

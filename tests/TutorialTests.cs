@@ -1,4 +1,4 @@
-// Tests of the tutorial (J28): a new player (3 grenades) is led through the lobby's steps
+// Tests of the tutorial: a new player (3 grenades) is led through the lobby's steps
 // (src/Resources/Table/Tutorial.json) into the game at stage 0 and its in-game steps.
 using System;
 using System.Reflection;
