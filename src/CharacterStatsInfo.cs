@@ -3,15 +3,15 @@
 /// </summary>
 public class CharacterStatsInfo
 {
-	protected float m_iMaxHP;
+	protected float m_fMaxHP;
 
-	protected float m_iHP;
+	protected float m_fHP;
 
 	protected float m_fAccuracy;
 
 	protected float m_fMoveSpeed;
 
-	protected float m_iAttack;
+	protected float m_fAttack;
 
 	protected float m_fCSSpeed;
 
@@ -21,7 +21,7 @@ public class CharacterStatsInfo
 	{
 		get
 		{
-			return this.m_iHP;
+			return this.m_fHP;
 		}
 	}
 
@@ -29,7 +29,7 @@ public class CharacterStatsInfo
 	{
 		get
 		{
-			return this.m_iMaxHP;
+			return this.m_fMaxHP;
 		}
 	}
 
@@ -53,7 +53,7 @@ public class CharacterStatsInfo
 	{
 		get
 		{
-			return this.m_iAttack;
+			return this.m_fAttack;
 		}
 	}
 
@@ -86,7 +86,7 @@ public class CharacterStatsInfo
 	/// </summary>
 	public virtual bool Damage(float damage)
 	{
-		this.m_iHP -= damage;
+		this.m_fHP -= damage;
 		return this.isAlive();
 	}
 
@@ -99,9 +99,9 @@ public class CharacterStatsInfo
 		}
 		// Each level adds the per-level growth, e.g. HP 100, growth 10, level 2 gives 120; current
 		// HP starts full.
-		this.m_iMaxHP = (this.m_iHP = info.HP + (float)level * info.LvUPHP);
-		this.m_fAccuracy = info.Accuracy + (float)level * info.LvUPAccuracy;
-		this.m_fMoveSpeed = info.MoveSpeed + (float)level * info.LvUPMoveSpeed;
+		this.m_fMaxHP = (this.m_fHP = info.HP + level * info.LvUPHP);
+		this.m_fAccuracy = info.Accuracy + level * info.LvUPAccuracy;
+		this.m_fMoveSpeed = info.MoveSpeed + level * info.LvUPMoveSpeed;
 		this.DamageSound = info.DamageSound;
 		this.DieSound = info.DieSound;
 		this.MoveSound = info.MoveSound;
@@ -109,22 +109,22 @@ public class CharacterStatsInfo
 
 	public virtual void SetWeponData<T>(T info, int level) where T : WeaponStats
 	{
-		this.m_iAttack = info.Attack + (float)level * info.LvUPAttack;
+		this.m_fAttack = info.Attack + level * info.LvUPAttack;
 		// Higher levels shorten the fire interval; a large level or growth could make it zero or
 		// negative.
-		this.m_fCSSpeed = info.CSSpeed - (float)level * info.LvUPCSSpeed;
+		this.m_fCSSpeed = info.CSSpeed - level * info.LvUPCSSpeed;
 		this.m_fBulletSpeed = 50f;
 		this.ShotSound = info.ShotSound;
 	}
 
 	public virtual void BaseInfoSetting()
 	{
-		this.m_iHP = this.m_iMaxHP;
+		this.m_fHP = this.m_fMaxHP;
 	}
 
 	public bool isAlive()
 	{
-		return this.m_iHP > 0f;
+		return this.m_fHP > 0f;
 	}
 
 	public virtual void Clear()
@@ -136,7 +136,7 @@ public class CharacterStatsInfo
 		get
 		{
 			// Current HP over max, e.g. 30 of 120 gives 0.25; max HP of zero divides by zero.
-			return this.m_iHP / this.m_iMaxHP;
+			return this.m_fHP / this.m_fMaxHP;
 		}
 	}
 }

@@ -40,21 +40,21 @@ public class EnemyStatsInfo : CharacterStatsInfo
 
     public override bool Damage(float damage)
     {
-        bool isFullHP = m_iMaxHP == m_iHP;
+        bool isFullHP = m_fMaxHP == m_fHP;
         // HP is taken before the hit, to pay experience when base returns false below full HP.
-        float hp = m_iHP; 
-        bool ret = base.Damage(damage);
-        if (isFullHP && !ret)
+        float hp = m_fHP; 
+        bool isAliveAfterHit = base.Damage(damage);
+        if (isFullHP && !isAliveAfterHit)
         {
             SingletonObject<InGameManager>.Instance.Exp += damage;
         }
         else
         {
             // A true result pays the damage dealt; a false result pays the HP held before the hit.
-            SingletonObject<InGameManager>.Instance.Exp += ret ? damage : hp;
+            SingletonObject<InGameManager>.Instance.Exp += isAliveAfterHit ? damage : hp;
         }
         
-        return ret;
+        return isAliveAfterHit;
     }
 
     public void ConvertBossFireDelay(List<float> list, bool isAdding)

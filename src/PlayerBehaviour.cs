@@ -226,11 +226,11 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
     /// <summary>
     /// Holds shield hits left; one is taken per hit of at least 1 damage.
     /// </summary>
-    private float m_iShieldCount = 0;
+    private float m_fShieldCount = 0;
     /// <summary>
     /// 보호막
     /// </summary>
-    public float GetShieldHP { get { return m_iShieldCount; } }
+    public float GetShieldHP { get { return m_fShieldCount; } }
     private GameObject m_ShieldEffect;
     /// <summary>
     /// 무적
@@ -281,7 +281,7 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
 
         m_RideInfo = null;
 
-        m_iShieldCount = 0f;
+        m_fShieldCount = 0f;
         m_isInvincibility = false;
     }
 
@@ -325,30 +325,29 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
 
 
         // States from which every main move, roll, damage, death and equip action is accepted.
-        CharacterState[] temp = new CharacterState[] 
+        CharacterState[] fromStates = new CharacterState[] 
         {
             CharacterState.WaitState, CharacterState.AttackState, CharacterState.ForwardMoveAttackState, CharacterState.DamageState, CharacterState.ReleaseState
         };
 
-        for (int i = 0; i < temp.Length; i++)
+        for (int i = 0; i < fromStates.Length; i++)
         {
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.LeftMoveAttackAction, CharacterState.LeftMoveAttackState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.RightMoveAttackAction, CharacterState.RightMoveAttackState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.LeftRollAction, CharacterState.LeftRollState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.RightRollAction, CharacterState.RightRollState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.ForwardMoveAttackAction, CharacterState.ForwardMoveAttackState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.DamageAction, CharacterState.DamageState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.DieAction, CharacterState.DieState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.WaitAction, CharacterState.WaitState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.AttackAction, CharacterState.AttackState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.FireAction, CharacterState.FireState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.EquipAction, CharacterState.EquipState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.LeftMoveAttackAction, CharacterState.LeftMoveAttackState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.RightMoveAttackAction, CharacterState.RightMoveAttackState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.LeftRollAction, CharacterState.LeftRollState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.RightRollAction, CharacterState.RightRollState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.ForwardMoveAttackAction, CharacterState.ForwardMoveAttackState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.DamageAction, CharacterState.DamageState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.DieAction, CharacterState.DieState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.WaitAction, CharacterState.WaitState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.AttackAction, CharacterState.AttackState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.FireAction, CharacterState.FireState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.EquipAction, CharacterState.EquipState);
         }
 
         // Only these states take a release or a run; the other states above ignore them.
         m_StateFSM.RegistEvent(CharacterState.DamageState, CharacterAction.ReleaseAction, CharacterState.ReleaseState);
         m_StateFSM.RegistEvent(CharacterState.ReleaseState, CharacterAction.RunAction, CharacterState.RunState);
-        temp = null;
 
         // From a sideways move the player can roll only in the same direction, or switch to the
         // opposite move.
@@ -389,13 +388,13 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
         m_StateFSM.RegistEvent(CharacterState.EquipState, CharacterAction.RunAction, CharacterState.RunState);
 
         // Run states only swap between themselves and release, so running ignores attack actions.
-        temp = new CharacterState[] { CharacterState.RunState, CharacterState.LeftRunState, CharacterState.RightRunState, CharacterState.ReleaseState };
+        fromStates = new CharacterState[] { CharacterState.RunState, CharacterState.LeftRunState, CharacterState.RightRunState, CharacterState.ReleaseState };
 
-        for (int i = 0; i < temp.Length; i++)
+        for (int i = 0; i < fromStates.Length; i++)
         {
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.LeftRunAction, CharacterState.LeftRunState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.RightRunAction, CharacterState.RightRunState);
-            m_StateFSM.RegistEvent(temp[i], CharacterAction.ReleaseAction, CharacterState.ReleaseState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.LeftRunAction, CharacterState.LeftRunState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.RightRunAction, CharacterState.RightRunState);
+            m_StateFSM.RegistEvent(fromStates[i], CharacterAction.ReleaseAction, CharacterState.ReleaseState);
         }
     }
     #endregion
@@ -454,9 +453,9 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
             // alone and the sub weapon in hand.
             try
             {
-                GameObject something = SingletonObject<ItemManager>.Instance.PopObject(weapon.name);
-                something.SendMessage("DisableItem", SendMessageOptions.DontRequireReceiver);
-                m_EventSubWeaponTran = something.transform;
+                GameObject subWeaponItem = SingletonObject<ItemManager>.Instance.PopObject(weapon.name);
+                subWeaponItem.SendMessage("DisableItem", SendMessageOptions.DontRequireReceiver);
+                m_EventSubWeaponTran = subWeaponItem.transform;
                 m_SubWepon.gameObject.SetActive(false);
             }
             catch
@@ -561,7 +560,7 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
         if (isRide)
             damage *= GetRideInfo.GetInfo.DamageReduction;
 
-        if (m_iShieldCount > 0f)
+        if (m_fShieldCount > 0f)
         {
             // While shielded, hits below 1 or ones DamageCheck rejects are treated as not landed.
             if (damage < 1f || DamageCheck())
@@ -569,10 +568,10 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
 
             // Each landed hit removes one shield point whatever its damage; the shield effect is
             // only removed when the count reaches 0.
-            --m_iShieldCount;
-            if (m_iShieldCount > 0f) return true;
+            --m_fShieldCount;
+            if (m_fShieldCount > 0f) return true;
 
-            m_iShieldCount = 0f;
+            m_fShieldCount = 0f;
 
             EffectManager EM = SingletonObject<EffectManager>.Instance;
             EM.Push(m_ShieldEffect);
@@ -616,18 +615,18 @@ public class PlayerBehaviour : CharacterBehaviour<PlayerStatsInfo>
     {
         // Returns true when refused: already shielded and isUse set, or dead. isUse false
         // refreshes an existing shield.
-        if ((m_iShieldCount > 0 && isUse) || !isAlive())
+        if ((m_fShieldCount > 0 && isUse) || !isAlive())
             return true;
 
         EffectManager effectManager = SingletonObject<EffectManager>.Instance;
-        if (m_iShieldCount <= 0f)
+        if (m_fShieldCount <= 0f)
         {
             effectManager.ShowEffect("FX_get_shield", Position, false);
             m_ShieldEffect = effectManager.ShowEffect("FX_shield", Position, false, true);
         }
         // Kept hidden while invincible; EndInvincibility shows it again.
         m_ShieldEffect.SetActive(!m_isInvincibility);
-        m_iShieldCount = fShieldHP;
+        m_fShieldCount = fShieldHP;
 
         return false;
     }

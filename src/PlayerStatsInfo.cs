@@ -7,7 +7,7 @@ using UnityEngine;
 public class PlayerStatsInfo : CharacterStatsInfo {
     private float m_fRange;
 
-    private float m_iBaseAttack;
+    private float m_fBaseAttack;
 
     private float m_fBaseCSSpeed;
 
@@ -31,7 +31,7 @@ public class PlayerStatsInfo : CharacterStatsInfo {
         if(levelData == null) return;
 
         if(weaponInfo != null){
-            m_iAttack += (statInfo.LvUPAttack * weaponInfo.Pow + levelData.addAtt);
+            m_fAttack += (statInfo.LvUPAttack * weaponInfo.Pow + levelData.addAtt);
             // Level-ups lower the shot interval, so the bonus is subtracted rather than added.
             m_fCSSpeed -= (statInfo.LvUPCSSpeed * weaponInfo.Rev + levelData.addCS);
             m_fRange = statInfo.Range + statInfo.LvUPRange * weaponInfo.Ran + levelData.addRan;
@@ -39,8 +39,8 @@ public class PlayerStatsInfo : CharacterStatsInfo {
 
         // A computed attack of exactly zero leaves the base unset, so the next call would
         // overwrite it.
-        if(m_iBaseAttack == 0.0f){
-            m_iBaseAttack = m_iAttack;
+        if(m_fBaseAttack == 0.0f){
+            m_fBaseAttack = m_fAttack;
             m_fBaseCSSpeed = m_fCSSpeed;
             m_fBaseRange = m_fRange;
             m_strBaseShotSound = ShotSound;
@@ -51,7 +51,7 @@ public class PlayerStatsInfo : CharacterStatsInfo {
     /// Restores the stats captured by the first SetWeponData, e.g. when an event weapon ends.
     /// </summary>
     public void SetBaseWeaponInfo(){
-        m_iAttack = m_iBaseAttack;
+        m_fAttack = m_fBaseAttack;
         m_fCSSpeed = m_fBaseCSSpeed;
         m_fRange = m_fBaseRange;
         ShotSound = m_strBaseShotSound;
@@ -67,7 +67,7 @@ public class PlayerStatsInfo : CharacterStatsInfo {
         
         // Level bonuses raise both current and max HP, so the player starts each setup at full
         // health.
-        m_iMaxHP = m_iHP = m_iHP + statInfo.LvUPHP * charInfo.Sta + levelData.addHP;
+        m_fMaxHP = m_fHP = m_fHP + statInfo.LvUPHP * charInfo.Sta + levelData.addHP;
         m_fAccuracy += statInfo.LvUPAccuracy * charInfo.Acc + levelData.addAcc;
 
         m_fMoveSpeed += statInfo.LvUPMoveSpeed * charInfo.Spd + levelData.addMoveSp;
@@ -78,19 +78,19 @@ public class PlayerStatsInfo : CharacterStatsInfo {
     /// Carries HP over from the previous stage, then heals a fixed fraction of max HP.
     /// </summary>
     public void SetNextHP(){
-        m_iHP = SingletonObject<InGameManager>.Instance.PlayerHP;
+        m_fHP = SingletonObject<InGameManager>.Instance.PlayerHP;
         Recovery(StaticData.NextStageRecoveryHP);
     }
 
     public void GetNextHP(){
-        SingletonObject<InGameManager>.Instance.PlayerHP = m_iHP;
+        SingletonObject<InGameManager>.Instance.PlayerHP = m_fHP;
     }
 
     /// <summary>
     /// hp is a fraction of max HP: with max 200 and hp 0.25, 50 is restored, capped at max.
     /// </summary>
     public void Recovery(float hp){
-        m_iHP += m_iMaxHP * hp;
-        if(m_iHP > m_iMaxHP) m_iHP = m_iMaxHP;
+        m_fHP += m_fMaxHP * hp;
+        if(m_fHP > m_fMaxHP) m_fHP = m_fMaxHP;
     }
 }
