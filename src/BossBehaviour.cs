@@ -159,9 +159,9 @@ public class BossBehaviour : EnemyBaseBehaviour
 		for (;;)
 		{
 			yield return null;
-			// States numbered 17 or higher pause summoning without ending the loop; this relies on
+			// States from Dash_A_ReadyState on pause summoning without ending the loop; this relies on
 			// CharacterState's numeric order.
-			if ((int)base.m_StateFSM.Current_State >= 17)
+			if ((int)base.m_StateFSM.Current_State >= (int)CharacterState.Dash_A_ReadyState)
 			{
 				continue;
 			}
@@ -175,7 +175,7 @@ public class BossBehaviour : EnemyBaseBehaviour
 				// Two or three pairs of enemy_A, spread evenly from the edges inward: with count 2
 				// offsets are MAXPosX and MAXPosX/2, mirrored on each side.
 				int count = UnityEngine.Random.Range(2, 4);
-				float intervalX = StaticData.MAXPosX / (float)count;
+				float intervalX = StaticData.MAXPosX / count;
 				int i = 0;
 				while (i < count)
 				{
@@ -191,8 +191,8 @@ public class BossBehaviour : EnemyBaseBehaviour
 					// Spawn point is 10 units ahead of the boss on z; x is negated from the boss's
 					// x.
 					Vector3 createPos = Vector3.forward * (10f + this.PositionZ) + Vector3.right * -this.PositionX;
-					SingletonObject<EnemyManager>.Instance.SpawnEnemy("enemy_A", createPos + Vector3.right * (StaticData.MAXPosX - intervalX * (float)i), type, true);
-					SingletonObject<EnemyManager>.Instance.SpawnEnemy("enemy_A", createPos + Vector3.right * (-StaticData.MAXPosX + intervalX * (float)i), type, false);
+					SingletonObject<EnemyManager>.Instance.SpawnEnemy("enemy_A", createPos + Vector3.right * (StaticData.MAXPosX - intervalX * i), type, true);
+					SingletonObject<EnemyManager>.Instance.SpawnEnemy("enemy_A", createPos + Vector3.right * (-StaticData.MAXPosX + intervalX * i), type, false);
 					i++;
 				}
 			}
@@ -274,19 +274,19 @@ public class BossBehaviour : EnemyBaseBehaviour
 	private void SetTrailEvent(int dashType)
 	{
 		// Dash A uses every trail; B and C use only the first.
-		int num = 1;
+		int trailCount = 1;
 		switch (dashType)
 		{
 		case 0:
 			this.DashTrailAction = new Action(this.DashA);
-			num = this.m_Trails.Length;
+			trailCount = this.m_Trails.Length;
 			break;
 		case 1:
 		case 2:
 			this.DashTrailAction = new Action(this.DashBC);
 			break;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < trailCount; i++)
 		{
 			this.m_Trails[i].gameObject.SetActive(true);
 		}

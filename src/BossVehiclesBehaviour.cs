@@ -71,7 +71,7 @@ public class BossVehiclesBehaviour : BossBehaviour
 		bool result = base.Damage(damage);
 		// Each fire lowers the next threshold by one interval, e.g. start 0.8, interval 0.2: fires
 		// below 80%, 60%, 40% HP.
-		if (StaticData.VehiclesFireInterval * (float)this.m_iFireStack + this.GetInfo.GetHPPercent < StaticData.VehiclesStartFireEvent)
+		if (StaticData.VehiclesFireInterval * this.m_iFireStack + this.GetInfo.GetHPPercent < StaticData.VehiclesStartFireEvent)
 		{
 			this.ActiveFire();
 			this.m_iFireStack++;
@@ -86,29 +86,28 @@ public class BossVehiclesBehaviour : BossBehaviour
 			return;
 		}
 		int index = UnityEngine.Random.Range(0, this.m_iIndexArray.Count);
-		int index2 = this.m_iIndexArray[index];
+		int childIndex = this.m_iIndexArray[index];
 		// Children whose name lacks "point" are retried until only one index is left, which is
 		// then used anyway.
-		if (!this.m_FireTran.GetChild(index2).name.Contains("point") && this.m_iIndexArray.Count > 1)
+		if (!this.m_FireTran.GetChild(childIndex).name.Contains("point") && this.m_iIndexArray.Count > 1)
 		{
 			this.ActiveFire();
 			return;
 		}
 		this.m_iIndexArray.RemoveAt(index);
-		this.m_FireTran.GetChild(index2).gameObject.SetActive(true);
+		this.m_FireTran.GetChild(childIndex).gameObject.SetActive(true);
 	}
 
 	protected override void BossDieEvent()
 	{
 		SingletonObject<EffectManager>.Instance.ShowEffect("ExplosiveGroundBig", base.Position, true, false);
 		// The vehicle boss is pooled away and the last boss appears where it stood.
-		GameObject gameObject = SingletonObject<EnemyManager>.Instance.PopObject("Last");
-		BossBehaviour componentInChildren = gameObject.GetComponentInChildren<BossBehaviour>();
-		if (componentInChildren)
+		BossBehaviour lastBoss = SingletonObject<EnemyManager>.Instance.PopObject("Last").GetComponentInChildren<BossBehaviour>();
+		if (lastBoss)
 		{
-			componentInChildren.BossAppear();
+			lastBoss.BossAppear();
 		}
-		componentInChildren.Position = base.Position;
+		lastBoss.Position = base.Position;
 		SingletonObject<EnemyManager>.Instance.Push(base.transform.parent.gameObject, true);
 		SingletonObject<EnemyManager>.Instance.SummonAirUnits(true);
 	}

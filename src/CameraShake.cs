@@ -78,13 +78,11 @@ public class CameraShake : BaseMonoBehaviour
 	
 	IEnumerator Shaking()
 	{
-		int restNum = m_ShakeDeltasX.Count;
+		int deltaCount = m_ShakeDeltasX.Count;
 		int idx = 0;
 		
-		Vector3 addPos = Vector3.zero;
-		
 		while( m_isInfinity || m_fEndTime > Time.time ){
-			addPos = Vector3.right * m_ShakeDeltasX[idx] + Vector3.up * m_ShakeDeltasY[idx];
+			Vector3 addPos = Vector3.right * m_ShakeDeltasX[idx] + Vector3.up * m_ShakeDeltasY[idx];
 			
 			Position = m_vecBasePos + addPos * m_fShakeScale;
 			
@@ -97,7 +95,7 @@ public class CameraShake : BaseMonoBehaviour
 			
 			// Wraps around the nine delta entries so the pattern repeats for as long as the shake
 			// lasts.
-			idx = (idx + 1) % restNum;
+			idx = (idx + 1) % deltaCount;
 		}
 		
 		StopShake();

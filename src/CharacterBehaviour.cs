@@ -97,11 +97,11 @@ public class CharacterBehaviour<T> : BaseMonoBehaviour where T : CharacterStatsI
 		{
 			this.attackLayerInfo = this.animator.GetCurrentAnimatorStateInfo(1);
 		}
-		Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = base.GetComponentsInChildren<Renderer>();
 		this.m_Materials = new List<Material>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			Material material = componentsInChildren[i].material;
+			Material material = renderers[i].material;
 			// Only materials with a rim colour take part in the damage flash; idle colour and
 			// power are taken from the last such material.
 			if (!material.HasProperty("_RimColor"))
@@ -186,9 +186,9 @@ public class CharacterBehaviour<T> : BaseMonoBehaviour where T : CharacterStatsI
 
 	protected virtual void SetBullet(float randomValue, Bullet b)
 	{
-		bool flag = this.attackLayerInfo.IsName("beshot");
+		bool isHitReaction = this.attackLayerInfo.IsName("beshot");
 		// The attack animation is not restarted while the hit reaction is still playing.
-		if (!flag || (flag && this.attackLayerInfo.normalizedTime == 1f))
+		if (!isHitReaction || (isHitReaction && this.attackLayerInfo.normalizedTime == 1f))
 		{
 			this.animator.Play("Attack");
 		}
@@ -200,11 +200,11 @@ public class CharacterBehaviour<T> : BaseMonoBehaviour where T : CharacterStatsI
 	{
 		// Each enable takes a pooled shadow that follows this transform; OnDisable returns it.
 		this.m_ShadowObject = SingletonObject<ObjectManager>.Instance.PopObject("Shadow");
-		ShadowObject componentInChildren = this.m_ShadowObject.GetComponentInChildren<ShadowObject>();
-		if (componentInChildren)
+		ShadowObject shadow = this.m_ShadowObject.GetComponentInChildren<ShadowObject>();
+		if (shadow)
 		{
-			componentInChildren.SetParent(base.transform);
-			componentInChildren.SetScale(this.m_fShadowScale);
+			shadow.SetParent(base.transform);
+			shadow.SetScale(this.m_fShadowScale);
 		}
 	}
 
@@ -220,7 +220,7 @@ public class CharacterBehaviour<T> : BaseMonoBehaviour where T : CharacterStatsI
 	{
 		// Attack is truncated to a whole number before use; the bullet is hidden only if the hit
 		// counted.
-		if (this.Damage((float)((int)b.Attack)))
+		if (this.Damage((int)b.Attack))
 		{
 			b.HideBullet();
 			return true;

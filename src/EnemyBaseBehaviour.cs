@@ -150,10 +150,10 @@ public class EnemyBaseBehaviour : CharacterBehaviour<EnemyStatsInfo>
         int maxCount = m_StateList.Count;
         for (int i = 0; i < maxCount; i++)
         {
-            // States whose value is 17 or more are skipped as sources, except DashBackState.
+            // States from Dash_A_ReadyState on are skipped as sources, except DashBackState.
             if 
             (
-                ((int)m_StateList[i] >= 17) &&
+                ((int)m_StateList[i] >= (int)CharacterState.Dash_A_ReadyState) &&
                 (m_StateList[i] != CharacterState.DashBackState)
             )
             {
@@ -193,7 +193,7 @@ public class EnemyBaseBehaviour : CharacterBehaviour<EnemyStatsInfo>
         // ContainsKey before use.
         try 
         {
-            EnemyBasePattern pattern = (EnemyBasePattern)gameObject.AddComponent<T>();
+            EnemyBasePattern pattern = gameObject.AddComponent<T>();
             pattern.Init(this);
             // Patterns stay disabled until OnEnter enables the chosen one.
             pattern.enabled = false;

@@ -44,8 +44,8 @@ public class EnemyManager : PoolManager<EnemyManager>
         DataManager data = Singleton<DataManager>.Instance;
         // Past MaxStage the spawn table cycles through stages 4..6 only; wrapped stage 2 gives 4 +
         // (1 % 3) = 5.
-        int getStage = SingletonObject<InGameManager>.Instance.Stage > StaticData.MaxStage ? 4 + (stage - 1) % 3 : stage;
-        m_SpawnList = new List<StageEnemySpawnInfo>(data.GetStageEnemySpawnInfo(getStage));
+        int spawnStage = SingletonObject<InGameManager>.Instance.Stage > StaticData.MaxStage ? 4 + (stage - 1) % 3 : stage;
+        m_SpawnList = new List<StageEnemySpawnInfo>(data.GetStageEnemySpawnInfo(spawnStage));
 
         m_fStageEnd = Singleton<DataManager>.Instance.StageLength[stage - 1];
 
@@ -254,7 +254,7 @@ public class EnemyManager : PoolManager<EnemyManager>
         yield return new WaitForSeconds(fSummonTime);
 
         // Helicopters for stage indices 0..2 of every block of six, Apaches for 3..5.
-        bool isHelicopter = (stage % 6 < 3) ? true : false;
+        bool isHelicopter = stage % 6 < 3;
 
         string summonAirUnitName = isHelicopter ? "Helicopter" : "Apache";
 

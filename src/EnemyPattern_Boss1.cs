@@ -157,9 +157,9 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		// 이벤트
 		if(m_AngryEffectTran == null && GetHPPercent() <= 0.5f)
 		{
-			GameObject i_temp = SingletonObject<EffectManager>.Instance.ShowEffect(strAngryEffectName, vecEffectPos);
+			GameObject angryEffect = SingletonObject<EffectManager>.Instance.ShowEffect(strAngryEffectName, vecEffectPos);
 			
-			if(i_temp) m_AngryEffectTran = i_temp.transform;
+			if(angryEffect) m_AngryEffectTran = angryEffect.transform;
 			
 			// The boss is invulnerable while the angry animation plays, and EndAngryByHP lifts
 			// that.
@@ -189,11 +189,11 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		
 		bool isChange = false;
 		
-		float temp = 0f;
+		float stepZ;
 
 		if( m_isNear == false )
 		{
-			temp = -m_fMove;
+			stepZ = -m_fMove;
 			if( NearFixPosZ >= PositionZ )
 			{
 				isChange = true;
@@ -201,7 +201,7 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		}
 		else
 		{
-			temp = m_fMove;
+			stepZ = m_fMove;
 			if( FarFixPosZ <= PositionZ )
 			{
 				isChange = true;
@@ -209,7 +209,7 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		}
 		
 		// The step scales by MapMoveSpeed, so the lane switch speeds up with map speed.
-		PositionZ += temp * StaticData.MapMoveSpeed;
+		PositionZ += stepZ * StaticData.MapMoveSpeed;
 		
 		if(isChange)
 		{
@@ -562,14 +562,14 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 	/// <param name="range">Range.</param>
 	private void SendDamageToPlayer(Vector3 damagePos, float range)
 	{
-		PlayerBehaviour temp = SingletonObject<InGameManager>.Instance.Player;				
+		PlayerBehaviour player = SingletonObject<InGameManager>.Instance.Player;				
 		
 		// isDashDamaged limits each dash to one hit.
-		if(Vector3.Distance(damagePos, temp.Position) > range || isDashDamaged ) 		// 사정거리 낮은 경우.
+		if(Vector3.Distance(damagePos, player.Position) > range || isDashDamaged ) 		// 사정거리 낮은 경우.
 			return;
 			
 		// HP above half uses EventAttack[0], otherwise EventAttack[1].
-		if(temp.Damage(m_Parent.GetInfo.EventAttack[m_Parent.GetInfo.GetHPPercent > 0.5f ? 0 : 1]) == false)	// 속행 (날이콤보라서)
+		if(player.Damage(m_Parent.GetInfo.EventAttack[m_Parent.GetInfo.GetHPPercent > 0.5f ? 0 : 1]) == false)	// 속행 (날이콤보라서)
 			return;
 		
 		executeCount = 0;
@@ -628,9 +628,7 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
 		// m_fCorrectionValue, and the move ends when the target is within 3 units, or when Z
 		// passes the target.
 		m_DashFactor += dt * m_fCorrectionValue;
-		Vector3 a = m_vecEnd;
-		Vector3 b = Position;
-		if(Vector3.Distance(a, b) < fPlayerDistance || ((!NotZChecked && PositionZ < m_vecEnd.z && isForward)) || (!isForward && PositionZ > m_vecEnd.z))
+		if(Vector3.Distance(m_vecEnd, Position) < fPlayerDistance || ((!NotZChecked && PositionZ < m_vecEnd.z && isForward)) || (!isForward && PositionZ > m_vecEnd.z))
 		{
 			m_DashFactor = 0;
 			return true;			
@@ -708,7 +706,7 @@ public class EnemyPattern_Boss1 : EnemyBasePattern
     protected override void SettingMotion()
     {
 		// The boss keeps its direction with a 60% chance and flips otherwise.
-		m_isRight = ((UnityEngine.Random.value < MaintainDirection) == true) ? m_isRight : m_isRight = !m_isRight;
+		m_isRight = (UnityEngine.Random.value < MaintainDirection) ? m_isRight : !m_isRight;
         base.SettingMotion();
     }
 }

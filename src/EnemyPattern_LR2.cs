@@ -41,13 +41,13 @@ public class EnemyPattern_LR2 : EnemyBasePattern
 	{
 		bool isChange = false;
 		
-		float temp = 0f;
+		float stepZ;
 
 		if( m_isPosSwitch )
 		{
 			// The move toward the near lane adds MapMoveSpeed to a speed of 10, while the move
 			// back is a fixed 10.
-			temp = -m_fMove * (StaticData.MapMoveSpeed + 10f);
+			stepZ = -m_fMove * (StaticData.MapMoveSpeed + 10f);
 			if( NearFixPosZ >= PositionZ )
 			{
 				isChange = true;
@@ -55,14 +55,14 @@ public class EnemyPattern_LR2 : EnemyBasePattern
 		}
 		else
 		{
-			temp = m_fMove * 10f;
+			stepZ = m_fMove * 10f;
 			if( FarFixPosZ <= PositionZ )
 			{
 				isChange = true;
 			}			
 		}
 		
-		PositionZ += temp;
+		PositionZ += stepZ;
 		
 		if(isChange)
 		{

@@ -115,9 +115,9 @@ public class EnemyVehiclesBehaviour : EnemyBaseBehaviour
 
         // Below Y 1 is treated as ground: it is launched up and damages nearby enemies and items.
         // Otherwise it falls toward the lane centre.
-        bool prevType = PositionY < 1f;
+        bool isGround = PositionY < 1f;
 
-        if (prevType)
+        if (isGround)
         {
             rigidbody.AddForceAtPosition(Vector3.up * 500 + Vector3.forward, Position + Vector3.back);
 
@@ -131,7 +131,7 @@ public class EnemyVehiclesBehaviour : EnemyBaseBehaviour
         }
         
         ShowDropItem();
-        StartCoroutine(HideCheck( !prevType ));
+        StartCoroutine(HideCheck( !isGround ));
     }
 
     void ExplosionDamageByEnemy(GameObject go, float damage)

@@ -43,14 +43,14 @@ public class Motorcycles : GetItem
 	{
 		base.ActiveItemEffect();
 		GamePanel gamePanel = SingletonObject<UIManager>.Instance.GetPanel(UIKey.InGameUIKey_InGamePanel) as GamePanel;
-		bool flag = false;
+		bool isActive = false;
 		if (gamePanel)
 		{
 			// SubHPAppear returning true sends this pickup back to the pool instead of mounting a
 			// new ride.
-			flag = gamePanel.SubHPAppear(base.name, StaticData.VechicleTime + SingletonObject<InGameManager>.Instance.AddBikeTIme, new Action(this.ReleaseVeicle), SubBarEventType.Motorcycles);
+			isActive = gamePanel.SubHPAppear(base.name, StaticData.VechicleTime + SingletonObject<InGameManager>.Instance.AddBikeTIme, new Action(this.ReleaseVeicle), SubBarEventType.Motorcycles);
 		}
-		if (flag)
+		if (isActive)
 		{
 			SingletonObject<ItemManager>.Instance.Push(base.gameObject, true);
 		}
@@ -123,11 +123,11 @@ public class Motorcycles : GetItem
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject go = SingletonObject<ObjectManager>.Instance.PopObject(this.m_strFireBulletName);
-				if (!(go == null))
+				if (go != null)
 				{
 					go.transform.position = firePos;
 					Bullet b = go.GetComponent<Bullet>();
-					b.FireSet(this.GetInfo.VehicleWeapon.Attack, 50f, this.m_vecTargetPos + Vector3.right * randomValue + (float)i * StaticData.addUpperPos, 2f);
+					b.FireSet(this.GetInfo.VehicleWeapon.Attack, 50f, this.m_vecTargetPos + Vector3.right * randomValue + i * StaticData.addUpperPos, 2f);
 				}
 			}
 			yield return new WaitForSeconds(this.GetInfo.VehicleWeapon.CSSpeed);
