@@ -485,7 +485,7 @@ public class GamePanel : BasePanel
 		m_totalTime = m_subTime = time;
 		
 		// A running sub event keeps its coroutine; the new call only resets the timer.
-		bool endState = !(m_subEventType == SubBarEventType.None);
+		bool endState = m_subEventType != SubBarEventType.None;
 		
 		if( !endState )
 			StartCoroutine(SubHPDecreaseEvnet());

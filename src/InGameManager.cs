@@ -139,9 +139,9 @@ public class InGameManager : SingletonObject<InGameManager>
     static void CreateWeapon(InGameManager manager, PlayerBehaviour player)
     {
         PlayerWeaponStats info = Singleton<DataManager>.Instance.GetPlayerWeponInfo(PlayerInfoManager.Instance.selectedWeapon);
-        GameObject obj = Utility.LoadInstantiateObject(string.Format(ResourcesPath.WeaponPath, manager.m_CharType, info.Name.Replace("-", string.Empty))) as GameObject;
+        GameObject weapon = Utility.LoadInstantiateObject(string.Format(ResourcesPath.WeaponPath, manager.m_CharType, info.Name.Replace("-", string.Empty))) as GameObject;
 
-        player.EquipWeapon(obj.transform);
+        player.EquipWeapon(weapon.transform);
     }
 
     #endregion

@@ -200,13 +200,13 @@ public class ItemManager : PoolManager<ItemManager>
 
         // Point rows run from 70 up to MapMoveSpeed*10 units ahead, with random gaps of 1..6 in z
         // and 1..4 across x from -5 to 5.
-        for (int x = (int)StaticData.MapMoveSpeed * 10, z = 0; z < x; z += UnityEngine.Random.Range(1, 7))
+        for (int endZ = (int)StaticData.MapMoveSpeed * 10, z = 0; z < endZ; z += UnityEngine.Random.Range(1, 7))
         {
             Vector3 zVec = Vector3.forward * (z + 70f);
-            for (int idx = -5; idx <= 5; idx += UnityEngine.Random.Range(1, 5))
+            for (int x = -5; x <= 5; x += UnityEngine.Random.Range(1, 5))
             {
                 StageItemSpawnInfo info = new StageItemSpawnInfo();
-                info.SetPos(Vector3.right * idx + zVec);
+                info.SetPos(Vector3.right * x + zVec);
                 info.SetName("item_point");
                 m_ItemSpawnList.Add(info);
             }

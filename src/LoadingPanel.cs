@@ -35,8 +35,7 @@ public class LoadingPanel : BasePanel
             }
             else
             {
-                Sprite sprite = Utility.ResourcesLoad<Sprite>(string.Format("{0}loading_bg{1:00}", ResourcesPath.StageImagePath, stage));
-                m_BGSprite.sprite2D = sprite;
+                m_BGSprite.sprite2D = Utility.ResourcesLoad<Sprite>(string.Format("{0}loading_bg{1:00}", ResourcesPath.StageImagePath, stage));
             }
 
         }

@@ -71,24 +71,23 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 		// CreateSet must run before AddPoolItems, since it creates the dictionary that
 		// AddPoolItems writes into.
 		parent = CreateSet(parent);
-		Object[] obs = Utility.ResourcesLoadALL(path);
-		if(count < 1 || obs.Length<1)
+		Object[] prefabs = Utility.ResourcesLoadALL(path);
+		if(count < 1 || prefabs.Length<1)
 		{
 			Debug.LogWarning(string.Format ("{0} : Create Count is Less than 1",path));
 			return 0;
 		}
-		int cnt = obs.Length;
+		int cnt = prefabs.Length;
 		for(int i =0;i<cnt;++i)
 		{
-			Object ob = obs[i];
+			Object prefab = prefabs[i];
 			// Resources skipped by containName still count in the returned total.
-			if(containName!=null && !ob.name.Contains(containName))
+			if(containName!=null && !prefab.name.Contains(containName))
 				continue;
 			
-			AddPoolItems(count, parent, ob);
+			AddPoolItems(count, parent, prefab);
 		}
 		
-		obs = null;
 		// Returns the number of loaded resources, not instances; with count 4 and 3 prefabs it
 		// returns 3, which callers use as a variant count.
 		return cnt;
@@ -111,14 +110,13 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 			return;
 		}
 		
-		Object ob = Utility.ResourcesLoad(path);
-		if(ob==null)
+		Object prefab = Utility.ResourcesLoad(path);
+		if(prefab==null)
 		{
 			Debug.LogWarning(string.Format ("{0} : Find Not File",path));
 			return;
 		}
-		AddPoolItems(count, parent, ob);
-		ob = null;
+		AddPoolItems(count, parent, prefab);
 	}
 	
 	private Transform CreateSet(Transform parent)
@@ -137,25 +135,25 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 		return parent;
 	}
 	
-	private void AddPoolItems(int count, Transform parent, Object ob)
+	private void AddPoolItems(int count, Transform parent, Object prefab)
 	{
-		if(!m_PoolStack.ContainsKey(ob.name)) 
-			m_PoolStack.Add(ob.name, new Stack<GameObject>());
+		if(!m_PoolStack.ContainsKey(prefab.name)) 
+			m_PoolStack.Add(prefab.name, new Stack<GameObject>());
 			
 		for(int i=0;i<count;++i)
 		{
 			// Keys are the prefab name, so Push only takes back objects whose name matches one;
 			// renaming an instance makes Push ignore it.
-			m_PoolStack[ob.name].Push(CreateObjects(ob, parent));
+			m_PoolStack[prefab.name].Push(CreateObjects(prefab, parent));
 		}
 	}
 	
-	private GameObject CreateObjects(Object ob, Transform parent)
+	private GameObject CreateObjects(Object prefab, Transform parent)
 	{
-		GameObject obj = Utility.InstantiateObject<GameObject>(ob);
-		obj.transform.parent = parent;
-		obj.SetActive(false);
-		return obj;
+		GameObject instance = Utility.InstantiateObject<GameObject>(prefab);
+		instance.transform.parent = parent;
+		instance.SetActive(false);
+		return instance;
 	}
 	
 	public GameObject PopObject(string key)
@@ -170,10 +168,10 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 			
 		try
 		{
-			GameObject ob = BasePopObject(st);
-			ob.SetActive(true);
-			ActiveObjects.Add(ob);
-			return ob;
+			GameObject popped = BasePopObject(st);
+			popped.SetActive(true);
+			ActiveObjects.Add(popped);
+			return popped;
 		}
 		catch(System.Exception e)
 		{
@@ -189,13 +187,13 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 	{
 		// Objects still active in the hierarchy are skipped and tracked as active; if every one is
 		// active the stack empties and Pop throws, which the caller catches and returns null.
-		GameObject temp = stack.Pop();
-		if(temp.activeInHierarchy)
+		GameObject popped = stack.Pop();
+		if(popped.activeInHierarchy)
 		{
-			ActiveObjects.Add(temp);
+			ActiveObjects.Add(popped);
 			return BasePopObject(stack);
 		}
-		return temp;
+		return popped;
 	}
 	
 	public virtual void Push(GameObject go, bool isBase = true)
@@ -230,14 +228,14 @@ public class PoolManager<T> : SingletonObject<T> where T : PoolManager<T>
 	{
 		if(m_PoolStack != null)
 		{
-			foreach(var v in m_PoolStack.Keys)
+			foreach(var key in m_PoolStack.Keys)
 			{
-				while(m_PoolStack[v].Count != 0)
+				while(m_PoolStack[key].Count != 0)
 				{
-					Destroy(m_PoolStack[v].Pop());
+					Destroy(m_PoolStack[key].Pop());
 				}
 					
-				m_PoolStack[v].Clear();
+				m_PoolStack[key].Clear();
 			}
 			
 			m_PoolStack.Clear();

@@ -70,7 +70,7 @@ public class ResultPanel : BasePanel
         // Experience inside the current level over that level's span gives the bar fill; a level
         // with nextExp zero divides by zero.
         uint exp = pManager.exp - pre.exp;
-        m_ExpSlider.value = (float)exp / (float)pre.nextExp;
+        m_ExpSlider.value = (float)exp / pre.nextExp;
         m_UserExpLabel.text = string.Format("{0:#0}%", m_ExpSlider.value * 100f);
     }
 
@@ -89,12 +89,12 @@ public class ResultPanel : BasePanel
 
         // 킬수
         Dictionary<int, int> KillCountDictionary = inGameManager.KillCountDic;
-        int i = 0;
-        foreach(int j in KillCountDictionary.Values)
+        int killCount = 0;
+        foreach(int kills in KillCountDictionary.Values)
         {
-            i += j;
+            killCount += kills;
         }
-        StartCoroutine( CountingScore(m_GetKillLabel, i) );
+        StartCoroutine( CountingScore(m_GetKillLabel, killCount) );
 
         // 보상 루피
         int rewardLupy = parentNode["getLupy"].AsInt;

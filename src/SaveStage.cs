@@ -77,26 +77,26 @@ public class SaveStage : BaseMonoBehaviour
         for (int i = 0; i < enemyObjects.Length; ++i)
         {
 
-            GameObject g = enemyObjects[i];
+            GameObject prefab = enemyObjects[i];
 
-            if (g.name.Contains(enemyName))
+            if (prefab.name.Contains(enemyName))
             {
-                GameObject obj = Utility.InstantiateObject<GameObject>(g);
+                GameObject instance = Utility.InstantiateObject<GameObject>(prefab);
 
-                EnemySetState eobj = obj.GetComponent<EnemySetState>();
-                if (eobj == null)
+                EnemySetState enemy = instance.GetComponent<EnemySetState>();
+                if (enemy == null)
                     continue;
 
                 // Because parent is assigned afterwards and keeps the world position, this value
                 // acts as a world position.
-                eobj.transform.localPosition = EnemyCreatePos;
-                eobj.IsRight = isRight;
-                eobj.EnemyPattern = pattern;
+                enemy.transform.localPosition = EnemyCreatePos;
+                enemy.IsRight = isRight;
+                enemy.EnemyPattern = pattern;
 
 
                 // The int cast happens before the division, so z = 2350 gives 2350 / 1000 * 1000 =
                 // 2000, and z = -250 truncates to group 0.
-                eobj.transform.parent = GetMeterParent((int)EnemyCreatePos.z / 1000 * 1000,true);
+                enemy.transform.parent = GetMeterParent((int)EnemyCreatePos.z / 1000 * 1000,true);
                 break;
             }
         }
@@ -107,23 +107,23 @@ public class SaveStage : BaseMonoBehaviour
         for (int i = 0; i < objectItem.Length; ++i)
         {
 
-            GameObject g = objectItem[i];
+            GameObject prefab = objectItem[i];
 
             // Unlike EnemyCreate there is no break, so every prefab whose name contains objectName
             // gets a box, and the first match without ItemBoxSetState ends the loop.
-            if (g.name.Contains(objectName))
+            if (prefab.name.Contains(objectName))
             {
-                GameObject obj = Utility.InstantiateObject<GameObject>(g);
+                GameObject instance = Utility.InstantiateObject<GameObject>(prefab);
 
-                ItemBoxSetState obj_ib = obj.GetComponent<ItemBoxSetState>();
+                ItemBoxSetState itemBox = instance.GetComponent<ItemBoxSetState>();
 
-                if (obj_ib == null)
+                if (itemBox == null)
                     return;
 
-                obj_ib.HP = hp;
-                obj_ib.item = dropItem;
-                obj_ib.transform.localPosition = itemCreatePos;
-                obj_ib.transform.parent = GetMeterParent((int)itemCreatePos.z / 1000 * 1000);
+                itemBox.HP = hp;
+                itemBox.item = dropItem;
+                itemBox.transform.localPosition = itemCreatePos;
+                itemBox.transform.parent = GetMeterParent((int)itemCreatePos.z / 1000 * 1000);
             }
         }
     }
@@ -139,7 +139,6 @@ public class SaveStage : BaseMonoBehaviour
         {
             DestroyImmediate(enemyObjs[i].gameObject, true);
         }
-        enemyObjs = null;
 
 
         ItemBoxSetState[] objItems = GetComponentsInChildren<ItemBoxSetState>();
@@ -147,12 +146,11 @@ public class SaveStage : BaseMonoBehaviour
         {
             DestroyImmediate(objItems[i].gameObject, true);
         }
-        objItems = null;
 
 
         string path = string.Format(basePath, Application.dataPath, Stage);
-        string str = System.IO.File.ReadAllText(path, System.Text.Encoding.UTF8);
-        JSONNode jsonNode = JSON.Parse(str);
+        string jsonText = System.IO.File.ReadAllText(path, System.Text.Encoding.UTF8);
+        JSONNode jsonNode = JSON.Parse(jsonText);
 
         StageLen = jsonNode["Len"].AsInt;
 

@@ -59,8 +59,7 @@ public class SoundManager : SingletonObject<SoundManager>
 		{
 			// Asking for the track already playing does nothing, so the song does not restart.
 			if(m_BGMPlayer.clip!=null && m_BGMPlayer.clip.name.CompareTo(name)==0 && m_BGMPlayer.isPlaying) return;
-			AudioClip ac = m_BGMDictionary[name];
-			m_BGMPlayer.clip = ac;
+			m_BGMPlayer.clip = m_BGMDictionary[name];
 			m_BGMPlayer.volume = BGMVolume;
 			m_BGMPlayer.Play();
 		}

@@ -43,8 +43,7 @@ public class StageManager : PoolManager<StageManager>
 		SingletonObject<SoundManager>.Instance.PlayBGM("bgm_stage_"+(nStageIndex%2==0?"2":"1"));
 		
 		// Create Parent
-		GameObject pa = new GameObject("Ground");
-		this.m_MoveGroundParnet = pa.transform;
+		this.m_MoveGroundParnet = new GameObject("Ground").transform;
 		this.m_MoveGroundParnet.parent = this.transform;
 	
 		// Create GroundRoad

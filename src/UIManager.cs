@@ -99,39 +99,37 @@ public class UIManager : SingletonObject<UIManager> {
 			if(completeTutorial && objects[i].name.Contains("TutorialPanel"))
 				continue;
 
-			var obj = Instantiate(objects[i]) as GameObject;
+			var panelObject = Instantiate(objects[i]) as GameObject;
 			
 			// Panels start inactive and are shown only through OpenPanel.
-			obj.SetActive(false);
+			panelObject.SetActive(false);
 			
-			Utility.MoveChildObject(parent, obj.transform, true);
+			Utility.MoveChildObject(parent, panelObject.transform, true);
 			
 			// Runs before the name is used as the key, so keys match the prefab names that lookups
 			// use.
-			Utility.RemoveCloneByName(obj);
+			Utility.RemoveCloneByName(panelObject);
 			
 			if(typeof(T) == typeof(GameObject)) {
 				
-				dic.Add(obj.name, obj as T);
+				dic.Add(panelObject.name, panelObject as T);
 			}
 			else {
 				
-				T com = obj.GetComponent(typeof(T)) as T;
+				T com = panelObject.GetComponent(typeof(T)) as T;
 				
 				// Objects without the requested component are destroyed rather than kept
 				// unregistered.
-				if(com == (T)null) {
+				if(com == null) {
 					
-					Destroy(obj);
+					Destroy(panelObject);
 				}
 				else {
 					
-					dic.Add(obj.name, com);
+					dic.Add(panelObject.name, com);
 				}
 			}
 		}
-
-		objects = null;
 
 		SystemManager.GarbageClear(true);
 	}

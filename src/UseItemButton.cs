@@ -164,7 +164,7 @@ public class UseItemButton : BaseMonoBehaviour
                     break;
 
                 case ItemEffectType.Wepon:
-                    if ((bool)Singleton<StringCommandManager>.Instance.Execute(GamePanel.CheckItemEventCommand))
+                    if (Singleton<StringCommandManager>.Instance.Execute(GamePanel.CheckItemEventCommand))
                     {
                         // Weapon items are not spent when the command check returns true.
                         return;

@@ -34,28 +34,26 @@ public class Utility : BaseMonoBehaviour
 
 	public static UnityEngine.Object LoadInstantiateObject(string path)
 	{
-		UnityEngine.Object ob = ResourcesLoad(path);
-		return InstantiateObject(ob);
+		return InstantiateObject(ResourcesLoad(path));
 	}
 	public static T LoadInstantiateObject<T>(string path) where T : UnityEngine.Object
 	{
-		UnityEngine.Object ob = ResourcesLoad(path);
-		return InstantiateObject<T>(ob);
+		return InstantiateObject<T>(ResourcesLoad(path));
 	}
 
-	public static UnityEngine.Object InstantiateObject(UnityEngine.Object ob)
+	public static UnityEngine.Object InstantiateObject(UnityEngine.Object original)
 	{
 		// The "(Clone)" suffix that Instantiate appends is stripped, so name lookups on the copy
 		// match the source asset's name.
-		UnityEngine.Object result = UnityEngine.MonoBehaviour.Instantiate(ob) as UnityEngine.Object;
+		UnityEngine.Object result = UnityEngine.MonoBehaviour.Instantiate(original);
 		RemoveCloneByName(result);
 		return result;
 	}
-	public static T InstantiateObject<T>(UnityEngine.Object ob) where T : UnityEngine.Object
+	public static T InstantiateObject<T>(UnityEngine.Object original) where T : UnityEngine.Object
 	{
 		// If the clone isn't a T, the as-cast yields null and the method returns null without
 		// renaming.
-		T result = UnityEngine.MonoBehaviour.Instantiate(ob) as T;
+		T result = UnityEngine.MonoBehaviour.Instantiate(original) as T;
 		if (result == null) return null;
 		RemoveCloneByName(result);
 		return result;
@@ -76,9 +74,7 @@ public class Utility : BaseMonoBehaviour
 
 	public static void RemoveCloneByName(UnityEngine.Object obj)
 	{
-		string name = obj.name;
-		obj.name = name.Replace("(Clone)", string.Empty);
-		name = null;
+		obj.name = obj.name.Replace("(Clone)", string.Empty);
 	}
 
 	public static void MoveChildObject(Transform _parnet, Transform child, bool isRot = true)
