@@ -79,17 +79,17 @@ public class BaseSelectView : BaseMonoBehaviour
 	protected virtual void SetBuyAndSelect(int idx, bool isWepon = false)
 	{
 		PlayerInfoManager instance = PlayerInfoManager.Instance;
-		bool flag = (!isWepon) ? instance.IsBuyChar((PlayerCharacterType)idx) : instance.IsBuyWeapon(idx);
-		if (!flag)
+		bool isBought = (!isWepon) ? instance.IsBuyChar((PlayerCharacterType)idx) : instance.IsBuyWeapon(idx);
+		if (!isBought)
 		{
 			this.buyBtn.GetComponent<UISprite>().spriteName = "btn_s_02";
 			this.buyLabel.text = Localization.Get("Buy");
 		}
 		else
 		{
-			bool flag2 = (!isWepon) ? (instance.selectedChar == (PlayerCharacterType)idx) : (instance.selectedWeapon == idx);
-			this.buyBtn.GetComponent<UISprite>().spriteName = ((!flag2) ? "btn_s_04" : "btn_s_03");
-			this.buyLabel.text = ((!flag2) ? Localization.Get("Selection") : Localization.Get("FinishSelection"));
+			bool isSelected = (!isWepon) ? (instance.selectedChar == (PlayerCharacterType)idx) : (instance.selectedWeapon == idx);
+			this.buyBtn.GetComponent<UISprite>().spriteName = (isSelected ? "btn_s_03" : "btn_s_04");
+			this.buyLabel.text = (isSelected ? Localization.Get("FinishSelection") : Localization.Get("Selection"));
 		}
 	}
 
@@ -97,7 +97,7 @@ public class BaseSelectView : BaseMonoBehaviour
 	{
 		this.SetBasePos();
 		// Page n moves the view left by n cell widths.
-		this.view.transform.localPosition = ((!this.m_vecViewBasePos.HasValue) ? this.view.transform.localPosition : (this.m_vecViewBasePos.Value + Vector3.left * this.m_Grid.cellWidth * (float)this.m_iCurrentIdx));
+		this.view.transform.localPosition = ((!this.m_vecViewBasePos.HasValue) ? this.view.transform.localPosition : (this.m_vecViewBasePos.Value + Vector3.left * this.m_Grid.cellWidth * this.m_iCurrentIdx));
 		this.leftBtn.SetActive(this.m_iCurrentIdx != 0);
 		this.rightBtn.SetActive(this.m_iCurrentIdx != this.MaxPage - 1);
 	}
@@ -109,6 +109,6 @@ public class BaseSelectView : BaseMonoBehaviour
 			return;
 		}
 		this.m_Grid = this.view.GetComponent<UIGrid>();
-		this.m_vecViewBasePos = new Vector3?(this.view.transform.localPosition);
+		this.m_vecViewBasePos = this.view.transform.localPosition;
 	}
 }

@@ -18,23 +18,22 @@ public class CharSelView : BaseSelectView
 		this.m_CharSpriteList = new List<UITexture>();
 		for (int i = 0; i < this.MaxPage; i++)
 		{
-			GameObject gameObject = Utility.InstantiateObject<GameObject>(this.m_CharSprite);
-			Utility.MoveChildObject(this.view.transform, gameObject.transform, true);
-			UIEventListener.Get(gameObject).onPress = new UIEventListener.BoolDelegate(this.PressView);
-			UITexture component = gameObject.GetComponent<UITexture>();
-			if (!(component == null))
+			GameObject charObject = Utility.InstantiateObject<GameObject>(this.m_CharSprite);
+			Utility.MoveChildObject(this.view.transform, charObject.transform, true);
+			UIEventListener.Get(charObject).onPress = new UIEventListener.BoolDelegate(this.PressView);
+			UITexture charTexture = charObject.GetComponent<UITexture>();
+			if (charTexture != null)
 			{
-				this.m_CharSpriteList.Add(component);
+				this.m_CharSpriteList.Add(charTexture);
 				// Character type numbers start at 301, so 301 + i maps each page to a character.
-				PlayerCharacterType playerCharacterType = (PlayerCharacterType)(i + 301);
-				component.name = playerCharacterType.ToString();
-				Texture texture = Utility.ResourcesLoad(string.Format("{0}cha_{1}", ResourcesPath.CharacterImagePath, playerCharacterType)) as Texture;
-				component.mainTexture = texture;
-				Utility.SetSpriteHeight(component, 761);
+				PlayerCharacterType playerCharacterType = (PlayerCharacterType)(i + (int)PlayerCharacterType.Lukas);
+				charTexture.name = playerCharacterType.ToString();
+				charTexture.mainTexture = Utility.ResourcesLoad(string.Format("{0}cha_{1}", ResourcesPath.CharacterImagePath, playerCharacterType)) as Texture;
+				Utility.SetSpriteHeight(charTexture, 761);
 				if (playerCharacterType == PlayerCharacterType.Alexander)
 				{
 					// This one character alone is tilted 25 degrees.
-					gameObject.transform.eulerAngles = Vector3.back * 25f;
+					charObject.transform.eulerAngles = Vector3.back * 25f;
 				}
 			}
 		}
@@ -57,7 +56,7 @@ public class CharSelView : BaseSelectView
 			PlayerInfoManager instance = PlayerInfoManager.Instance;
 			// The character type is read back from the object name set in Awake.
 			PlayerCharacterType playerCharacterType = Utility.ConvertEnum<PlayerCharacterType>(go.name);
-			this.m_iCurrentIdx = (int)playerCharacterType - 301;
+			this.m_iCurrentIdx = (int)playerCharacterType - (int)PlayerCharacterType.Lukas;
 			instance.centerChar = playerCharacterType;
 			this.leftBtn.SetActive(this.m_iCurrentIdx != 0);
 			this.rightBtn.SetActive(this.m_iCurrentIdx != this.MaxPage - 1);
@@ -102,12 +101,12 @@ public class CharSelView : BaseSelectView
 		}
 		Debug.Log("---CharSelView UpdateInfo start---");
 		PlayerInfoManager instance = PlayerInfoManager.Instance;
-		this.m_iCurrentIdx = (int)instance.selectedChar - 301;
+		this.m_iCurrentIdx = (int)instance.selectedChar - (int)PlayerCharacterType.Lukas;
 		for (int i = 0; i < this.m_CharSpriteList.Count; i++)
 		{
 			// Unowned characters are black, owned ones are half bright, the selected one is full
 			// white.
-			this.m_CharSpriteList[i].color = ((!instance.IsBuyChar((PlayerCharacterType)(301 + i))) ? Color.black : ((this.m_iCurrentIdx != i) ? (Color.white * 0.5f) : Color.white));
+			this.m_CharSpriteList[i].color = ((!instance.IsBuyChar((PlayerCharacterType)((int)PlayerCharacterType.Lukas + i))) ? Color.black : ((this.m_iCurrentIdx != i) ? (Color.white * 0.5f) : Color.white));
 		}
 		this.SetView();
 		this.state.SetState(instance.selectedChar);

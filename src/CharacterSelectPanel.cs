@@ -40,7 +40,7 @@ public class CharacterSelectPanel : BasePanel
 	
 	void SelectCharacter(GameObject go)
 	{
-		int idx = 0;
+		int idx;
 		if(!int.TryParse(go.tag, out idx)) return;
 		
 		this.m_iSelectIdx = idx;
@@ -55,6 +55,6 @@ public class CharacterSelectPanel : BasePanel
 	void ConfirmationSelect(GameObject go)
 	{
 		// The server expects character ids that start at 301 for selection index 0.
-		SingletonObject<NetworkManager>.Instance.SelectCharacter(301 + m_iSelectIdx);
+		SingletonObject<NetworkManager>.Instance.SelectCharacter((int)PlayerCharacterType.Lukas + m_iSelectIdx);
 	}
 }

@@ -84,16 +84,16 @@ public class Charge : BaseLobbyPanel
 
         Dictionary<int, ItemInfo> iteminfos = DataManager.Instance.ItemInfoDicactionary;
         grid = coinView.transform.GetChild(0);
-        foreach (ItemInfo temp in iteminfos.Values)
+        foreach (ItemInfo itemInfo in iteminfos.Values)
         {
-            if (temp.ShopNum != ShopType.Coin) continue;
+            if (itemInfo.ShopNum != ShopType.Coin) continue;
 
             itemObj = Utility.InstantiateObject<GameObject>(coinItemPrefab);
             Utility.MoveChildObject(grid, itemObj.transform, true);
 
             // SendMessage with DontRequireReceiver leaves an item blank, without error, if the
             // prefab has no SetItem receiver.
-            itemObj.SendMessage("SetItem", temp, SendMessageOptions.DontRequireReceiver);
+            itemObj.SendMessage("SetItem", itemInfo, SendMessageOptions.DontRequireReceiver);
         }
         coinView.ResetPosition();
     }

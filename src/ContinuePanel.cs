@@ -51,16 +51,16 @@ public class ContinuePanel : BasePanel
 		PressQuit(null);
 	}
 	
-	void SetCountingSprite (int num)
+	void SetCountingSprite (int digit)
 	{
-		m_CountingSprite.spriteName = string.Format("c_count_{0}", num);
+		m_CountingSprite.spriteName = string.Format("c_count_{0}", digit);
 		
-		float temp = m_fRestTime - (num - 1.0f);
+		float fraction = m_fRestTime - (digit - 1.0f);
 		
-		// The expression equals 1 + temp, so each digit shrinks from scale 2 to 1 and fades in
+		// The expression equals 1 + fraction, so each digit shrinks from scale 2 to 1 and fades in
 		// from transparent to opaque within its second.
-		m_CountingSprite.transform.localScale = Vector3.one * (2.0f * temp + 1.0f - temp);
-		m_CountingSprite.color = Color.white - Color.black * temp;
+		m_CountingSprite.transform.localScale = Vector3.one * (2.0f * fraction + 1.0f - fraction);
+		m_CountingSprite.color = Color.white - Color.black * fraction;
 	}
 	
 	public override void EndPanel ()

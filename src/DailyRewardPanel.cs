@@ -30,14 +30,14 @@ public class DailyRewardPanel : BasePanel
         int cday = PlayerInfoManager.Instance.attendCount;
         for (int i = 0; i < attendlist.Count; i++)
         {
-            Attendance temp = attendlist[i];
+            Attendance attendance = attendlist[i];
             if (itemList.Count == i_itemListCount)
             {
                 itemList = m_DailyItemList[i_dailyCount++].m_DailytemList;
                 i_itemListCount = 0;
             }
             // cday is passed to every slot so each can compare its day with the attendance count.
-            itemList[i_itemListCount++].SetInfo(temp,cday);
+            itemList[i_itemListCount++].SetInfo(attendance,cday);
         }
 
         UIEventListener.OnClickEvent(m_OKBtn, PressOKBtn);

@@ -46,10 +46,10 @@ public class GameReady : BaseLobbyPanel
 			GameObject newItem = Utility.InstantiateObject<GameObject>(itemPrefap);
 			Utility.MoveChildObject(itemView.transform, newItem.transform, true);
 			
-			ItemReadyPassive it = newItem.GetComponent<ItemReadyPassive>();
-			it.SetItem(item);
+			ItemReadyPassive passiveItem = newItem.GetComponent<ItemReadyPassive>();
+			passiveItem.SetItem(item);
 
-			passiveItems.Add(it);
+			passiveItems.Add(passiveItem);
 		}
 	}
 	

@@ -30,9 +30,9 @@ public class ItemChargeCoin : ItemBase
 		m_PaySprite.spriteName = data.type == ItemType.CoinItem ? "btn_icon_point" : "c_bullet";
 
 		subLabel.color = data.type == ItemType.CoinItem ? FontColor.CoinColor : FontColor.DefaultColor;
-		subLabel.text = Utility.castCashRest((object)m_data.Amount);
+		subLabel.text = Utility.castCashRest(m_data.Amount);
 
-		priceLabel.text = Utility.castCashRest((object)m_data.PriceByLupy);
+		priceLabel.text = Utility.castCashRest(m_data.PriceByLupy);
 
 		itemSprite.spriteName = m_data.SpriteName;
 		itemSprite.MakePixelPerfect();

@@ -539,13 +539,11 @@ public class LobbyManager : SingletonObject<LobbyManager>
     {
         if (isReady)
         {
-            UILabel label = startBtn.GetComponentInChildren<UILabel>();
-            label.text = Localization.Get("GameStart");
+            startBtn.GetComponentInChildren<UILabel>().text = Localization.Get("GameStart");
         }
         else
         {
-            UILabel label = startBtn.GetComponentInChildren<UILabel>();
-            label.text = Localization.Get("GameReady");
+            startBtn.GetComponentInChildren<UILabel>().text = Localization.Get("GameReady");
         }
     }
 

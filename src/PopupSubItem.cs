@@ -117,15 +117,15 @@ public class PopupSubItem : BaseLobbyPanel {
         // Slots past the equipped count get index 0, which marks them empty.
         for (int i = 0; i < 3; ++i)
         {
-            int index = 0;
+            int itemIdx = 0;
 
             if (PlayerInfoManager.Instance.equipActiveItemList.Count > i)
             {
-                index = PlayerInfoManager.Instance.equipActiveItemList[i];
+                itemIdx = PlayerInfoManager.Instance.equipActiveItemList[i];
             }
 
 
-            weaponBtn[i].GetComponent<ReadyItemSlot>().SetItem(index);
+            weaponBtn[i].GetComponent<ReadyItemSlot>().SetItem(itemIdx);
         }
     }
 }

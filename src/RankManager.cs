@@ -49,12 +49,12 @@ public class RankManager : Singleton<RankManager>
 		list.Sort(
 			delegate(UserInfo a, UserInfo b)
 			{
-				bool boolA = a == null;
-				bool boolB = b == null;
+				bool isNullA = a == null;
+				bool isNullB = b == null;
 
-				if( boolA && boolB ) { return 0; }
-				if( boolB ) { return -1; }
-				if( boolA ) { return 1; }
+				if( isNullA && isNullB ) { return 0; }
+				if( isNullB ) { return -1; }
+				if( isNullA ) { return 1; }
 				return b.WeekScore.CompareTo(a.WeekScore);
 			}
 		);

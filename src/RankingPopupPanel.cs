@@ -21,8 +21,8 @@ public class RankingPopupPanel : BasePanel
 
         int idx = 0;
 
-        int uIntCount = 0;
-        int intCount = 0;
+        int lupyLabelCount = 0;
+        int rankLabelCount = 0;
 
         // Coin labels are indexed by row, but single-rank rows fill the next lupy label and range
         // rows fill the next rank label, so each array needs as many entries as rows of that kind.
@@ -34,11 +34,11 @@ public class RankingPopupPanel : BasePanel
 
             if(info.startRank == info.endRank)
             {
-                m_LupyLabel[uIntCount++].text = Utility.castCashRest(info.rewardLupy);
+                m_LupyLabel[lupyLabelCount++].text = Utility.castCashRest(info.rewardLupy);
             }
             else
             {
-                m_RankLabel[intCount++].text = string.Format("{0} ~ {1}" ,info.startRank, info.endRank);
+                m_RankLabel[rankLabelCount++].text = string.Format("{0} ~ {1}" ,info.startRank, info.endRank);
             }
         }
         

@@ -38,7 +38,7 @@ public class Setting : BaseLobbyPanel
         {
             musicBar.value = 1.0f;
         }
-        SingletonObject<SoundManager>.Instance.SetBgmVolume((float)musicBar.value);
+        SingletonObject<SoundManager>.Instance.SetBgmVolume(musicBar.value);
 
         // The snapped value is written to PlayerPrefs under "BGM" so it matches what the sound
         // manager was just given.
@@ -55,7 +55,7 @@ public class Setting : BaseLobbyPanel
         {
             soundBar.value = 1.0f;
         }
-        SingletonObject<SoundManager>.Instance.FXVolume = ((float)soundBar.value);
+        SingletonObject<SoundManager>.Instance.FXVolume = soundBar.value;
 
         PlayerPrefs.SetFloat("Fx", soundBar.value);
     }

@@ -151,13 +151,13 @@ public class SlotPopUpPanel : BasePanel
     /// Returns true when the spin must not start. The premium spin requires 4 lupy and the normal
     /// spin 2; the uint balance is widened to long before comparing.
     /// </summary>
-    private bool CommonStartEvent(bool isP)
+    private bool CommonStartEvent(bool isPremium)
     {
         uint uIntMoney = PlayerInfoManager.Instance.lupy;
 
         long useMoney = uIntMoney;
 
-        int checkNum = isP ? 4 : 2;
+        int checkNum = isPremium ? 4 : 2;
 
         if (useMoney < checkNum)
         {

@@ -47,10 +47,10 @@ public class UIViewport : MonoBehaviour
             // starts at bottomRight. Example: tl.x 160 and br.x 800 on a 960-wide screen give x
             // 0.167 and width 0.667.
             Rect rect = new Rect(
-                tl.x / (float)Screen.width,
-                br.y / (float)Screen.height,
-                (br.x - tl.x) / (float)Screen.width,
-                (tl.y - br.y) / (float)Screen.height);
+                tl.x / Screen.width,
+                br.y / Screen.height,
+                (br.x - tl.x) / Screen.width,
+                (tl.y - br.y) / Screen.height);
 
             // Scaling by the rect height keeps world units per pixel as at full screen; fullSize 1
             // with height 0.5 gives size 0.5.

@@ -219,13 +219,13 @@ public class Upgrade : BaseLobbyPanel
 
     /// <summary>
     /// Every array must hold at least 14 sprites. Characters and weapons use different lit sprites;
-    /// slots at index num and above show the background.
+    /// slots at index level and above show the background.
     /// </summary>
-    void SetUpgrade(UISprite[] sp, int num, bool isChar = true)
+    void SetUpgrade(UISprite[] sp, int level, bool isChar = true)
     {
         for(int i = 0 ; i < 14 ; i++)
         {
-			sp[i].spriteName = i < num ? isChar ? "state_up_g_on_01" : "state_up_g_on" : "state_up_g_bg" ;
+			sp[i].spriteName = i < level ? isChar ? "state_up_g_on_01" : "state_up_g_on" : "state_up_g_bg" ;
         }
 
     }

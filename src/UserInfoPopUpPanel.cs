@@ -52,8 +52,8 @@ public class UserInfoPopUpPanel : BasePanel
 
         m_NickNameLabel.text = info.NickName;
         
-        PlayerInfoManager info2 = PlayerInfoManager.Instance;
-        bool isMe = info.UserIdx == info2.UserIdx;
+        PlayerInfoManager myInfo = PlayerInfoManager.Instance;
+        bool isMe = info.UserIdx == myInfo.UserIdx;
 
         m_ExpSlider.gameObject.SetActive(isMe);
 
@@ -62,12 +62,12 @@ public class UserInfoPopUpPanel : BasePanel
             
             // The local player's experience comes from PlayerInfoManager, not from the passed
             // UserInfo.
-            UserLevelData lvData = Singleton<DataManager>.Instance.GetLevelData(info2.level);
-            UserLevelData lvData2 = Singleton<DataManager>.Instance.GetLevelData(info2.level +1);
+            UserLevelData lvData = Singleton<DataManager>.Instance.GetLevelData(myInfo.level);
+            UserLevelData nextLvData = Singleton<DataManager>.Instance.GetLevelData(myInfo.level +1);
 
             // With no next level the bar is full and both labels show the current level's
             // requirement; lvData must exist then.
-            if(lvData2 == null)
+            if(nextLvData == null)
             {
                 m_ExpSlider.value = 1;
                 m_CurrentEXPLabel.text = m_NextEXPLabel.text = Utility.castCashRest(lvData.exp);
@@ -76,9 +76,9 @@ public class UserInfoPopUpPanel : BasePanel
             {
                 // The ratio is current experience over the next level's requirement, for example
                 // 300 / 1200 gives 0.25.
-                m_ExpSlider.value = (float)info2.exp / (float)lvData2.exp;
-                m_CurrentEXPLabel.text = Utility.castCashRest(info2.exp);
-                m_NextEXPLabel.text = Utility.castCashRest(lvData2.exp);
+                m_ExpSlider.value = (float)myInfo.exp / nextLvData.exp;
+                m_CurrentEXPLabel.text = Utility.castCashRest(myInfo.exp);
+                m_NextEXPLabel.text = Utility.castCashRest(nextLvData.exp);
             }
             
         }
