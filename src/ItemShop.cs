@@ -41,9 +41,7 @@ public class ItemShop : ItemBase
 		
 		// Gamble items use a taller card (220 versus 140) with the icon lowered by half that
 		// height (110 versus 70), and they hide the count.
-		bool isGambleItem = 
-			(m_info.type == ItemType.GambleItem) ? 
-				true : false;
+		bool isGambleItem = m_info.type == ItemType.GambleItem;
 		
 		if(countLabel)
 			this.countLabel.gameObject.SetActive(!isGambleItem);
